@@ -1,0 +1,20 @@
+using GalraLio.MyGym.Logic.Tutorial;
+using GalraLio.MyGym.Logic.Tutorial.FSM;
+
+namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions
+{
+    public class RequestLinaGymTutorialStep : TutorialStep
+    {
+        [Inject]
+        public TutorialSharedState TutorialSharedState { get; set; }
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            // This only raises a shared flag; the other tutorial is not started here and reads the
+            // flag itself.
+            TutorialSharedState.LinaGymTutorialNeeded = true;
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using GalraLio.MyGym.Core.Analytics;
+using GalraLio.MyGym.Logic.Tutorial.FSM;
+
+namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.Tutorial
+{
+    public class SendTutorialFinishedAnalyticsEvent : TutorialStep
+    {
+        [Inject]
+        public IAnalytics Analytics { get; set; }
+
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            // Sent once on entering the state; looping back into this state sends it again.
+            Analytics.TutorialFinishEvent();
+            Finish();
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using GalraLio.MyGym.Logic.Tutorial.FSM;
+using GalraLio.MyGym.Presentation;
+
+namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.UI
+{
+    public class HideHudStep : TutorialStep
+    {
+        public override void OnEnter()
+        {
+            base.OnEnter();
+            // Suspends every HUD element; ShowHudStep undoes this.
+            Presenter.gui.hud.SuspendAll(true);
+            Finish();
+        }
+    }
+}

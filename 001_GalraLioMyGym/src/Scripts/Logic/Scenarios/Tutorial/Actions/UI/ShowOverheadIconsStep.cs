@@ -1,0 +1,21 @@
+using HutongGames.PlayMaker;
+using GalraLio.MyGym.Logic.Tutorial.FSM;
+using JetBrains.Annotations;
+using GalraLio.MyGym.Presentation;
+using UnityEngine;
+
+namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.UI
+{
+	public class ShowOverheadIconsStep : TutorialStep
+	{
+		public FsmGameObject Obj;
+		
+		public override void OnEnter()
+		{
+			base.OnEnter();
+			// Expects the object saved by HideOverheadIconsStep.
+			Obj.Value.SetActive(true);
+			Finish();
+		}
+	}
+}

@@ -1,0 +1,119 @@
+using System;
+using GalraLio.MyGym.Data;
+using GalraLio.MyGym.View.UI.Base;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace GalraLio.MyGym.View.UI
+{
+    /// <summary>
+    /// Returns the time left on a promo; zero or less means it has expired.
+    /// </summary>
+    public delegate TimeSpan TimerUpdate_delegate();
+
+    /// <summary>
+    /// Popup for a timed discount bundle, showing contents, old and new price, and a live
+    /// countdown.
+    /// </summary>
+    public class PromoView : UIBaseView
+    {
+        private TimerUpdate_delegate timeUpdateFunc = null;
+
+        private Text header;
+        private Text description;
+        private Text discount;
+        private Text txtBucks;
+        private Text txtCoins;
+        private Text comboFitBucks;
+        private Text comboCoins;
+        private GameObject bucksObj;
+        private GameObject coinsObj;
+        private GameObject coinsAndBucksObj;
+
+        private Text timeLeft;
+        private Text oldPrice;
+        private Text newPrice;
+        public Button buyBtn { get; private set; }
+
+		public override WindowType Type {
+			get { return new WindowTypes.Promo ();}
+		}
+
+        protected void Awake()
+        {
+            base.Awake();
+            var a = genericView;
+            header = a.GetComponent<Text>("header");
+            description = a.GetComponent<Text>("description");
+            discount = a.GetComponent<Text>("discount");
+            txtBucks = a.GetComponent<Text>("fitbucks");
+            txtCoins = a.GetComponent<Text>("coins");
+            comboFitBucks = a.GetComponent<Text>("comboBucksCount");
+            comboCoins = a.GetComponent<Text>("comboCoins");
+            bucksObj = a.GetTransform("bucksobj").gameObject;
+            coinsObj = a.GetTransform("coinsobj").gameObject;
+            coinsAndBucksObj = a.GetTransform("coinsAndBucks").gameObject;
+            timeLeft = a.GetComponent<Text>("timeleft");
+            oldPrice = a.GetComponent<Text>("oldprice");
+            newPrice = a.GetComponent<Text>("newprice");
+            buyBtn = a.GetComponent<Button>("purchaseButton");
+        }
+
+        /// <summary>
+        /// Shows the combined layout only when both coins and bucks are positive; otherwise each
+        /// single block appears only for a positive amount, so zero of both shows neither.
+        /// </summary>
+        public void Setup(PromoPurchases setupInfo, decimal oldPrice_, decimal newPrice_, int coins, int bucks, TimerUpdate_delegate timeUpdate_)
+        {
+            header.text = Loc.Get(setupInfo.header);
+            description.text = Loc.Get(setupInfo.description);
+            discount.text = "-" + setupInfo.discount.ToString() + "%";
+            if (bucks > 0 && coins > 0)
+            {
+                bucksObj.SetActive(false);
+                coinsObj.SetActive(false);
+                coinsAndBucksObj.SetActive(true);
+                comboFitBucks.text = bucks.ToString();
+                comboCoins.text = coins.ToString();
+            }
+            else
+            {
+                coinsAndBucksObj.SetActive(false);
+                bucksObj.SetActive(bucks > 0);
+                coinsObj.SetActive(coins > 0);
+                txtBucks.text = bucks.ToString();
+                txtCoins.text = coins.ToString();
+            }
+            // Placeholder until the first Update replaces it with the live countdown, when
+            // timeUpdate_ is not null.
+            timeLeft.text = setupInfo.duration.ToString();
+            // Prices are formatted with the current culture and no fixed decimals, so 4.5m shows
+            // as "$4.5".
+            this.oldPrice.text = "$" + oldPrice_.ToString();
+            newPrice.text = "$" + newPrice_.ToString();
+            this.timeUpdateFunc = timeUpdate_;
+        }
+
+        /// <summary>
+        /// Polls the timer every frame; with no timer set, the text stays as Setup left it.
+        /// </summary>
+        private void Update()
+        {
+            if (this.timeUpdateFunc != null)
+            {
+                var d = this.timeUpdateFunc();
+                if (d > TimeSpan.Zero)
+                {
+                    // The string goes through Format with no arguments, so braces in the time
+                    // string must form valid format syntax or Format throws.
+                    this.timeLeft.text = string.Format(PrintHelper.GetTimeString(d), new object[] { });
+                }
+                else
+                {
+                    // Blank once the timer reaches zero, instead of a negative time.
+                    this.timeLeft.text = string.Empty;
+                }
+            }
+        }
+    }
+}

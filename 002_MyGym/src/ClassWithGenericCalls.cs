@@ -1,0 +1,18 @@
+using GalraLio.MyGym.Data;
+using GalraLio.MyGym.DataProcessing.CSV;
+
+public class ClassWithGenericCalls
+{
+	public ClassWithGenericCalls (  )
+	{
+	}
+
+    /// <summary>
+    /// Calls ParseJson with InteriorShopConfig as its type argument and discards the result.
+    /// </summary>
+    public void ParserCalls()
+    {
+        var parser = new Parser();
+        parser.ParseJson<InteriorShopConfig>("");
+    }
+}
