@@ -10,7 +10,7 @@ namespace GalraLio.MyGym.Core.Strange
     /// Forwards Unity application messages into Strange signals; Unity calls these methods by name,
     /// so they must not be renamed.
     /// </summary>
-    public class UnityEventsListener : View
+    public class UnityEventsListener : global::strange.extensions.mediation.impl.View
     {
         [Inject]
         public ApplicationPausedSignal ApplicationPausedSignal { get; set; }

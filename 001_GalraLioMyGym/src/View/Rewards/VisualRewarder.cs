@@ -1,5 +1,4 @@
 using System;
-using PostConstruct = global::PostConstruct;
 using GalraLio.MyGym.Logic.Rewards;
 using UnityEngine;
 namespace GalraLio.MyGym.View.Rewards

@@ -104,7 +104,7 @@ namespace GalraLio.MyGym.View.UI
             set => SetCanClose(value);
         }
 
-        public override WindowTypes.WindowType Type => new WheelOfFortneView();
+        public override WindowType Type => new WheelOfFortneView();
 
         /// <summary>
         /// Binds twelve prize slots, which requires children named textItem1..12 and

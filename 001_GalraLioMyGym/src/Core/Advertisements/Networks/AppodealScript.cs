@@ -223,7 +223,7 @@ namespace GalraLio.MyGym.Core.Advertisements.Networks
             RequestRewardedVideoInternal();
         }
 
-        bool IAdvertisementNetwork.ShowRewardedVideo(Action<ShowResult, int, string> callback, string placement)
+        bool IAdvertisementNetwork.ShowRewardedVideo(Action<ShowResult, int, string, double> callback, string placement)
         {
             Debug.Log(string.Format("Show Rewarded Video: inited: {0}, isLoaded: {1}.",
                 inited,
@@ -242,7 +242,7 @@ namespace GalraLio.MyGym.Core.Advertisements.Networks
             if (Appodeal.isLoaded(AppodealAdType.RewardedVideo) &&
                 (placement != null ? Appodeal.canShow(AppodealAdType.RewardedVideo, placement) : Appodeal.canShow(AppodealAdType.RewardedVideo)))
             {
-                this.callback = callback;
+                this.callback = (result, amount, name) => callback(result, amount, name, 0);
                 isShowing = true;
 
                 if (placement == null)

@@ -367,11 +367,11 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 		private void UpdateJuiceBarUnlock()
 		{
 			// The name is read outside the try so the catch block can include it in the log.
-			var name = RoomManager.GetRoomNameOfType(RoomType.JuiceBar);
+			var name = RoomManager.GetRoomNameOfType(RoomType.JuiceCafe);
 			try
 			{
 				if (name == null) return;
-				var unlockable = RoomManager.Get<JuiceBarRoom>().Skippable;
+				var unlockable = RoomManager.Get<JuiceCafeRoom>().Skippable;
 				if (unlockable != null && unlockable.TimeLeft > 0)
 				{
 					PresentationNotifications.Instance.SetNotification($"Unlocked{name}", DateTime.UtcNow + TimeSpan.FromSeconds(unlockable.TimeLeft), true, Loc.Get($"unlock{name}Header"));

@@ -31,14 +31,14 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial
 			{
 				// Lowest decor requirement, but never below 8; with no decor items Min yields
 				// int.MaxValue. Example: decor at levels 6 and 10 gives 8.
-				return Math.Max(8, DataTables.instance.estateTypes.Min(d => d.Value.itemType == EstateType.Subtype.Decor ? d.Value.levelRequirement : int.MaxValue));
+				return Math.Max(8, DataTables.instance.estateTypes.Min(d => d.Value.itemType == EstateItemType.Decor ? d.Value.levelRequirement : int.MaxValue));
 			}
 		}
 		
 		public override bool Init()
 		{
 			// Requires a gym room to exist.
-			return RoomManager.GetRoomNameOfType(Data.Room.RoomType.GYM) != null;
+			return RoomManager.GetRoomNameOfType(Data.Room.RoomType.FitnessRoom) != null;
 		}
 	}
 }

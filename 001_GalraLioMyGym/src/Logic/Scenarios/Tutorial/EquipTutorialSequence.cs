@@ -26,7 +26,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial
 		public override bool Init()
 		{
 			// Only runs when a gym room exists; a null room name means no gym.
-			return (RoomManager.GetRoomNameOfType(Data.Room.RoomType.GYM) != null);
+			return (RoomManager.GetRoomNameOfType(Data.Room.RoomType.FitnessRoom) != null);
 		}
 	}
 }

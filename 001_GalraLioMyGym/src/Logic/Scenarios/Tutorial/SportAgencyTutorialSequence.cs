@@ -35,7 +35,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial
 		public override bool Init()
 		{
 			// Refuses to start when there is no sport club room at all.
-			return (RoomManager.GetRoomNameOfType(Data.Room.RoomType.SPORT_CLUB) != null);
+			return (RoomManager.GetRoomNameOfType(Data.Room.RoomType.SportClub) != null);
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial
 		public override bool Init()
 		{
 			// A null room name means no gym, so the tutorial is not started.
-			return (RoomManager.GetRoomNameOfType(Data.Room.RoomType.GYM) != null);
+			return (RoomManager.GetRoomNameOfType(Data.Room.RoomType.FitnessRoom) != null);
 		}
 	}
 }

@@ -303,7 +303,7 @@ namespace GalraLio.MyGym.View.UI.GlobalView.Zones
 
         protected override CanUseFeatureResult FeatureAvailable => JuiceBar.CanUseMyFeature;
 
-        protected override ITimedProcess TimedProcess => RoomManager.Get<JuiceBarRoom>().Skippable;
+        protected override ITimedProcess TimedProcess => RoomManager.Get<JuiceCafeRoom>().Skippable;
 
         protected override IEnumerable<Sprite> GetStatusIcons()
         {

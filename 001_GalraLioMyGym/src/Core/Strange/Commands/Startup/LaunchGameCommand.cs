@@ -9,7 +9,7 @@ using GalraLio.MyGym.View.UI;
 using GalraLio.MyGym.Logic;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Shop.Facade;
-using Logic.FacadesBase;
+using GalraLio.MyGym.Logic.FacadesBase;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Network.Messages;
 using GalraLio.MyGym.Logics;

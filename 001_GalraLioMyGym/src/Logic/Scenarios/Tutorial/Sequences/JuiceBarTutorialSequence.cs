@@ -33,7 +33,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial.Sequences
 
 		private void OnRoomUnlock(RoomType type)
 		{
-			if (type == RoomType.JUICE_BAR)
+			if (type == RoomType.JuiceCafe)
 			{
 				// Re-checks all tutorials once the juice bar unlock completes.
 				LogicTutorial.StartNeededSequences();

@@ -32,7 +32,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial.Sequences
 
 		private void OnRoomUnlock(RoomType type)
 		{
-			if (type == RoomType.SPORT_CLUB)
+			if (type == RoomType.SportClub)
 			{
 				// Re-checks every tutorial when the sport club unlock finishes, so this one can
 				// start at once.
@@ -42,7 +42,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial.Sequences
 
 		public override bool Init()
 		{
-			sportClubRoomName = RoomManager.GetRoomNameOfType(RoomType.SPORT_CLUB);
+			sportClubRoomName = RoomManager.GetRoomNameOfType(RoomType.SportClub);
 
 			if (sportClubRoomName == null)
 			{

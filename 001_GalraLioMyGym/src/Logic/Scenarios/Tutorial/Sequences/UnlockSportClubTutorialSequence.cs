@@ -25,7 +25,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial.Sequences
 			{
 				// Not needed once the club is expanded, or while the player is below the level of
 				// its next expansion.
-				if (RoomManager.Get<SportClubRoom>().ExpandLevel != 0 || PlayerProfile.level < RoomManager.Get(Data.Room.RoomType.SPORT_CLUB).GetNextExpandLevel())
+				if (RoomManager.Get<SportClubRoom>().ExpandLevel != 0 || PlayerProfile.level < RoomManager.Get(Data.Room.RoomType.SportClub).GetNextExpandLevel())
 				{
 					return false;
 				}
@@ -37,7 +37,7 @@ namespace GalraLio.MyGym.Logic.Scenarios.Tutorial.Sequences
 		public override bool Init()
 		{
 			// The room name is cached for this sequence; null means no sport club exists.
-			sportClubRoomName = RoomManager.GetRoomNameOfType(Data.Room.RoomType.SPORT_CLUB);
+			sportClubRoomName = RoomManager.GetRoomNameOfType(Data.Room.RoomType.SportClub);
 
 			if (sportClubRoomName == null)
 			{

@@ -35,7 +35,7 @@ namespace Modules.WheelOfFortune.Views.Zones
                 // The opener is looked up lazily and cached; while none exists in the scene the
                 // lookup repeats on each access and yields null.
                 if (_opener == null)
-                    _opener = FindObjectOfType<WheelOfFortuneOpener>();
+                    _opener = Object.FindObjectOfType<WheelOfFortuneOpener>();
 
                 return _opener;
             }

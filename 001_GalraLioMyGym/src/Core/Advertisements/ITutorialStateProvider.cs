@@ -1,0 +1,7 @@
+namespace GalraLio.MyGym.Core.Advertisements
+{
+	public interface ITutorialStateProvider
+	{
+		bool IsAnyTutorialRunning { get; }
+	}
+}

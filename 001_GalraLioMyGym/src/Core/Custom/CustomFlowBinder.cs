@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using strange.extensions.signal.impl;
+
+namespace GalraLio.MyGym.Core.Custom
+{
+    /// <summary>
+    /// The modules CustomFlowCommand runs. A module starts (its Emitter is dispatched) on its
+    /// start key once a module it depends on is ready, and reports ready with its ready key;
+    /// releaseEmitterType is dispatched when every module is ready.
+    /// </summary>
+    public class CustomFlowBinder
+    {
+        public class Module
+        {
+            /// <summary>
+            /// A single bit, so a set of modules fits one mask.
+            /// </summary>
+            public long Id;
+            public long Dependencies;
+            public string StartKey;
+            public string ReadyKey;
+            public Type Emitter;
+            public bool HasStart;
+            public bool Ready;
+
+            public bool IsSet(long id) => (Dependencies & id) != 0;
+        }
+
+        /// <summary>
+        /// Keyed by start key.
+        /// </summary>
+        public readonly Dictionary<string, Module> Modules = new Dictionary<string, Module>();
+
+        public Type releaseEmitterType;
+
+        /// <summary>
+        /// Adds a module; at most 64 modules.
+        /// </summary>
+        public Module Bind<TEmitter>(string startKey, string readyKey, params Module[] dependencies) where TEmitter : Signal
+        {
+            var module = new Module
+            {
+                Id = 1L << Modules.Count,
+                Dependencies = dependencies.Aggregate(0L, (mask, dependency) => mask | dependency.Id),
+                StartKey = startKey,
+                ReadyKey = readyKey,
+                Emitter = typeof(TEmitter)
+            };
+            Modules.Add(startKey, module);
+            return module;
+        }
+
+        public Module GetModule(string key)
+        {
+            return Modules.Values.FirstOrDefault(module => module.StartKey == key || module.ReadyKey == key);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GalraLio.MyGym.Core.IAP
+{
+	public class AndroidInAppStore : IAPManager
+	{
+		protected override string StoreName => "Google Play billing";
+	}
+}

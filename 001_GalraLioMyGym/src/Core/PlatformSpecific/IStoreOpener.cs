@@ -1,0 +1,7 @@
+namespace GalraLio.MyGym.Core.PlatformSpecific
+{
+	public interface IStoreOpener
+	{
+		void OpenStore();
+	}
+}

@@ -1,0 +1,7 @@
+namespace GalraLio.MyGym.Core.Social
+{
+    public interface ISocialManager
+    {
+        void SignOutEveryWhere();
+    }
+}

@@ -1,0 +1,6 @@
+namespace GalraLio.MyGym.Core.Strange.Signals {
+	public enum GameState {
+		Startup,
+		Game,
+	}
+}

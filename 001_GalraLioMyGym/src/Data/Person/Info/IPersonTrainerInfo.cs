@@ -1,0 +1,10 @@
+namespace GalraLio.MyGym.Data.Person.Info
+{
+	/// <summary>
+	/// A trainer hired by the club.
+	/// </summary>
+	public interface IPersonTrainerInfo
+	{
+		int id { get; }
+	}
+}

@@ -1,0 +1,10 @@
+namespace GalraLio.MyGym.Data.Person
+{
+	public enum PersonState
+	{
+		Idle,
+		Workout,
+		ExerciseComplete,
+		Leaving,
+	}
+}

@@ -1,0 +1,6 @@
+namespace GalraLio.MyGym.View.UI.HUD.Elements.Counters
+{
+    public class HudCurrencyCounter : HudElement
+    {
+    }
+}
