@@ -15,7 +15,8 @@ namespace DG.Tweening
 		internal float duration, elapsed;
 		internal bool complete, killed, playing = true;
 		internal Sequence sequence;
-		Action onComplete;
+		/// <summary>Called when the tween completes (OnComplete sets it; more can be added with +=).</summary>
+		public Action onComplete;
 
 		protected Tween(float duration)
 		{

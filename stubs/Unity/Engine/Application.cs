@@ -79,16 +79,12 @@ namespace UnityEngine
 		}
 
 		public static void Log(object message) => Write(LogType.Log, message?.ToString() ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Write(LogType.Warning, message?.ToString() ?? "Null");
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Write(LogType.Error, message?.ToString() ?? "Null");
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
 		public static void LogWarningFormat(string format, params object[] args) => Write(LogType.Warning, string.Format(format, args));
 		public static void LogErrorFormat(string format, params object[] args) => Write(LogType.Error, string.Format(format, args));
 		public static void LogException(Exception exception) => Write(LogType.Exception, exception.ToString());
-		public static void LogException(Exception exception, Object context) => LogException(exception);
 		/// <summary>No scene view to draw in: the line is written to the log.</summary>
 		public static void DrawLine(Vector3 start, Vector3 end) => Write(LogType.Log, $"DrawLine {start} -> {end}");
 	}
@@ -96,38 +92,29 @@ namespace UnityEngine
 	/// <summary>Key/value store kept in a JSON file (EngineHost.PlayerPrefsFile, default in persistentDataPath).</summary>
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> store;
+		static Dictionary<string, string> store;
 		static string loadedFrom;
 
-		static Dictionary<string, object> Store
+		static Dictionary<string, string> Store
 		{
 			get
 			{
 				var file = EngineHost.PlayerPrefsFile;
 				if (store == null || loadedFrom != file)
 				{
-					store = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(file)) : new Dictionary<string, object>();
+					store = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
 					loadedFrom = file;
 				}
 				return store;
 			}
 		}
 
-		static void Set(string key, object value)
+		public static void SetString(string key, string value)
 		{
 			Store[key] = value;
 			Save();
 		}
-		static T Get<T>(string key, T fallback) => Store.TryGetValue(key, out var v) && v != null ? (T)Convert.ChangeType(v, typeof(T)) : fallback;
-
-		public static void SetString(string key, string value) => Set(key, value);
-		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-		public static void SetInt(string key, int value) => Set(key, value);
-		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
-		public static void SetFloat(string key, float value) => Set(key, value);
-		public static float GetFloat(string key, float defaultValue = 0f) => Get(key, defaultValue);
-		public static bool HasKey(string key) => Store.ContainsKey(key);
-		public static void DeleteKey(string key) { if (Store.Remove(key)) Save(); }
+		public static string GetString(string key, string defaultValue = "") => Store.TryGetValue(key, out var v) ? v : defaultValue;
 		public static void DeleteAll() { Store.Clear(); Save(); }
 		public static void Save()
 		{

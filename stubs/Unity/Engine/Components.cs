@@ -93,7 +93,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Parameters (bool/int/float/trigger) by name or hash and the state last played; no state machine runs.</summary>
+	/// <summary>Parameters (bool/int/trigger) by name or hash and the state last played; no state machine runs.</summary>
 	public sealed class Animator : Behaviour
 	{
 		readonly Dictionary<int, object> parameters = new Dictionary<int, object>();
@@ -116,19 +116,12 @@ namespace UnityEngine
 
 		T Get<T>(int id) => parameters.TryGetValue(id, out var v) && v is T t ? t : default;
 		public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-		public void SetBool(int id, bool value) => parameters[id] = value;
 		public bool GetBool(string name) => Get<bool>(StringToHash(name));
-		public bool GetBool(int id) => Get<bool>(id);
-		public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
 		public void SetInteger(int id, int value) => parameters[id] = value;
-		public int GetInteger(string name) => Get<int>(StringToHash(name));
 		public int GetInteger(int id) => Get<int>(id);
-		public void SetTrigger(string name) => SetBool(name, true);
-		public void SetTrigger(int id) => SetBool(id, true);
-		public void ResetTrigger(string name) => SetBool(name, false);
-		public void ResetTrigger(int id) => SetBool(id, false);
+		public void SetTrigger(int id) => parameters[id] = true;
+		public void ResetTrigger(int id) => parameters[id] = false;
 		public void Play(int stateNameHash) => playingStateHash = stateNameHash;
-		public void Play(string stateName) => Play(StringToHash(stateName));
 		/// <summary>Back to the default state; parameter values are kept.</summary>
 		public void Rebind() => playingStateHash = 0;
 	}

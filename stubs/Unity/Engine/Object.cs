@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && !Alive(this);
 		public override int GetHashCode() => base.GetHashCode();
-		public int GetInstanceID() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
 		/// <summary>Clones a GameObject hierarchy (or a component's object) or an asset; the clone joins the scene.</summary>
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, true);
@@ -33,19 +32,15 @@ namespace UnityEngine
 			var clone = (T)Cloner.Clone(original, null, true, c => { c.transform.position = position; c.transform.rotation = rotation; });
 			return clone;
 		}
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, true);
 
 		/// <summary>Destroyed at the end of the current frame (or after t seconds of game time).</summary>
 		public static void Destroy(Object obj, float t = 0f)
 		{
 			if (obj) PlayerLoop.ScheduleDestroy(obj, t);
 		}
-		public static void DestroyImmediate(Object obj) => Lifecycle.DestroyNow(obj);
 
-		public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
-		public static Object FindObjectOfType(Type type) => World.FindAll(type).FirstOrDefault();
+		public static T FindObjectOfType<T>() => World.FindAll(typeof(T)).Cast<T>().FirstOrDefault();
 		public static T[] FindObjectsOfType<T>() => World.FindAll(typeof(T)).Cast<T>().ToArray();
-		public static Object[] FindObjectsOfType(Type type) => World.FindAll(type).ToArray();
 	}
 
 	public sealed class GameObject : Object
@@ -112,19 +107,14 @@ namespace UnityEngine
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
 		public T[] GetComponents<T>() => components.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
-		public Component[] GetComponents(Type type) => components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public Component GetComponentInChildren(Type type, bool includeInactive = false)
-			=> SelfAndDescendants(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 			=> SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
-		public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false)
+		public T GetComponentInParent<T>()
 		{
-			var list = new List<T>();
 			for (var t = tr; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
+				if (t.gameObject.activeInHierarchy && t.gameObject.GetComponent<T>() is T found) return found;
+			return default;
 		}
 
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive = true)
@@ -148,7 +138,6 @@ namespace UnityEngine
 			return World.All.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
 		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => World.All.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 
@@ -164,12 +153,9 @@ namespace UnityEngine
 		public bool CompareTag(string t) => go.CompareTag(t);
 
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => go.GetComponentsInParent<T>(includeInactive);
 	}
 
 	public class Behaviour : Component

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float deltaTime { get; internal set; }
 		public static float unscaledTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float realtimeSinceStartup => unscaledTime;
 		public static int frameCount { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
@@ -148,7 +147,7 @@ namespace UnityEngine
 			destroyQueue.Clear();
 			context = new LoopContext();
 			thread = null;
-			Time.time = Time.deltaTime = Time.unscaledTime = Time.unscaledDeltaTime = 0;
+			Time.time = Time.deltaTime = Time.unscaledTime = 0;
 			Time.frameCount = 0;
 			Time.timeScale = 1f;
 			EnsureContext();
@@ -163,7 +162,6 @@ namespace UnityEngine
 		{
 			EnsureContext();
 			Time.frameCount++;
-			Time.unscaledDeltaTime = dt;
 			Time.unscaledTime += dt;
 			Time.deltaTime = dt * Time.timeScale;
 			Time.time += Time.deltaTime;

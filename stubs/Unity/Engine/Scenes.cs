@@ -17,7 +17,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public static int sceneCount => 1;
 		public static Scene GetSceneAt(int index) => new Scene();
-		public static Scene GetActiveScene() => new Scene();
 	}
 }
 

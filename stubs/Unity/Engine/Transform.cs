@@ -42,15 +42,12 @@ namespace UnityEngine
 			if (p != null && p.go.inScene && !go.inScene) Lifecycle.JoinScene(go);
 			Lifecycle.Refresh(go);
 		}
-		public int GetSiblingIndex() => parentT?.children.IndexOf(this) ?? World.All.Where(g => g.transform.parentT == null).ToList().IndexOf(go);
-		public void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
 			if (parentT == null) return;
 			parentT.children.Remove(this);
-			parentT.children.Insert(System.Math.Min(index, parentT.children.Count), this);
+			parentT.children.Add(this);
 		}
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public void SetAsFirstSibling() => SetSiblingIndex(0);
 
 		/// <summary>Child by name, or by path "a/b/c" below this transform (inactive children included).</summary>
 		public Transform Find(string path)
@@ -75,11 +72,6 @@ namespace UnityEngine
 			set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
-		public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
-		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -98,7 +90,6 @@ namespace UnityEngine
 	/// <summary>UI transform: a Transform plus the layout values the program reads and writes.</summary>
 	public sealed class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 		public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);

@@ -1,6 +1,6 @@
 // Stand-in for StrangeIoC commands bound to signals. commandBinder.Bind<TSignal>().To<C1>().To<C2>()
-// binds commands to a signal (the signal is bound as a singleton in the injection binder if it was
-// not bound yet, so whoever injects it dispatches the bound commands). On each Dispatch every
+// binds commands to a signal (the signal's binding in the injection binder is made, or made a
+// singleton, so whoever injects the signal dispatches the bound commands). On each Dispatch every
 // command is created anew, gets injectionBinder/commandBinder, is injected (unnamed [Inject]
 // properties of the signal's payload types take the dispatched values, e.g. a Signal<string>
 // fills `[Inject] public string Info`) and executed. By default the commands run one after the
@@ -53,7 +53,7 @@ namespace strange.extensions.command.impl
 		{
 			if (!retain) return;
 			retain = false;
-			if (!executing) run.Continue();
+			if (!executing) run?.Continue();
 		}
 
 		public void Fail()
@@ -117,7 +117,7 @@ namespace strange.extensions.command.impl
 		public ICommandBinding Bind(Type signalType)
 		{
 			if (bindings.TryGetValue(signalType, out var binding)) return binding;
-			if (injectionBinder.GetBinding(signalType) == null) injectionBinder.Bind(signalType).ToSingleton();
+			(injectionBinder.GetBinding(signalType) ?? injectionBinder.Bind(signalType)).ToSingleton();
 			binding = bindings[signalType] = new CommandBinding { signal = (BaseSignal)injectionBinder.GetInstance(signalType) };
 			binding.handler = values => Run(signalType, binding, values);
 			binding.signal.Dispatched += binding.handler;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GalraLio.MyGym.Logic.Rewards;
-using LeanTween = global::LeanTween;
 using DOVirtual = DG.Tweening.DOVirtual;
 using InspectorHelpers;
 using JetBrains.Annotations;

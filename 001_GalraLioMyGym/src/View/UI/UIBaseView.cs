@@ -16,7 +16,7 @@ namespace GalraLio.MyGym.View.UI
         [HideInInspector] public Action OnUpdateContentOnShow_Callback;
         [HideInInspector] public Action OnHide_Callback;
         /// <summary>
-        /// Set by the window list to learn that the window went away.
+        /// A second hide callback, for whoever opened the window besides its presenter.
         /// </summary>
         [HideInInspector] public Action OnHideHandler;
 

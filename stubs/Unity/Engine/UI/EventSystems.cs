@@ -6,7 +6,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.EventSystems
 {
-	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick }
+	public enum EventTriggerType { PointerClick = 4 }
 
 	public class BaseEventData { }
 

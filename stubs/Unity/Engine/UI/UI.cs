@@ -1,22 +1,16 @@
 // Stand-in of the engine's UI components (UnityEngine.UI): they hold the values the program sets
-// (sprite, color, text, interactable ...) and raise their events when the host or code invokes them.
+// (sprite, text, value, interactable ...) and raise their events when the host or code invokes them.
 using System;
 using UnityEngine.Events;
 
 namespace UnityEngine.UI
 {
-	public class Graphic : MonoBehaviour
-	{
-		public Color color = Color.white;
-	}
-
-	public class Image : Graphic
+	public class Image : MonoBehaviour
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
-	public class Text : Graphic
+	public class Text : MonoBehaviour
 	{
 		public string text = "";
 	}
@@ -32,6 +26,14 @@ namespace UnityEngine.UI
 		public ButtonClickedEvent onClick = new ButtonClickedEvent();
 	}
 
+	public class Slider : Selectable
+	{
+		[SerializeField] float m_Value;
+		public float minValue = 0f, maxValue = 1f;
+		/// <summary>Kept within [minValue, maxValue].</summary>
+		public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+	}
+
 	public class InputField : Selectable
 	{
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
@@ -45,7 +47,5 @@ namespace UnityEngine
 	public sealed class CanvasGroup : Behaviour
 	{
 		public float alpha = 1f;
-		public bool interactable = true;
-		public bool blocksRaycasts = true;
 	}
 }

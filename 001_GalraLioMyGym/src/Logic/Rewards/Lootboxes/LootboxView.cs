@@ -54,7 +54,7 @@ namespace GalraLio.MyGym.Logic.Rewards.Lootboxes
 
 			IsOpening = true;
 			if (animator != null)
-				animator.SetTrigger("Open");
+				animator.SetTrigger(Animator.StringToHash("Open"));
 			Collected(Lootbox);
 		}
 	}
