@@ -1,5 +1,4 @@
 using GalraLio.MyGym.Data;
-using GalraLio.MyGym.DataProcessing.CSV;
 
 public class ClassWithGenericCalls
 {

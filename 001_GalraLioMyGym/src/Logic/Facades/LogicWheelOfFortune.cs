@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using strange.extensions.injector;
 
-using Galralio.Base.Delegates;
 using Galralio.Base.Utils;
 
 using GalraLio.MyGym.Core.Strange.Signals;

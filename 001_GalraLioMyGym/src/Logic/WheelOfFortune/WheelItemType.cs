@@ -1,8 +1,6 @@
 using GalraLio.MyGym.Logic.Common;
 using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.MyGym.Logic.Shop;
-using GalraLio.MyGym.Logic.Tools;
-using GalraLio.MyGym.Logic.Values;
 
 namespace GalraLio.MyGym.Logic.WheelOfFortune
 {

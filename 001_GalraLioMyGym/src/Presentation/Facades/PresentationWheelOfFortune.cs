@@ -4,7 +4,6 @@ namespace GalraLio.MyGym.Presentation.Facades {
 	using HutongGames.PlayMaker;
 	using Logic.Facades;
 	using Logic.Tutorial;
-//	using UI;
 	using UnityEngine;
 	using Base;
 	using View;

@@ -1,7 +1,6 @@
 using GalraLio.MyGym.Core.Strange.Signals;
 using GalraLio.MyGym.Logic.Tutorial;
 using GalraLio.MyGym.View.UI.WindowTypes;
-using GalraLio.MyGym.View.UI.Windows.News;
 using UnityEngine.EventSystems;
 using GalraLio.MyGym.View.News;
 

@@ -7,7 +7,6 @@ namespace GalraLio.MyGym.Presentation.Openers {
 	using UnityEngine;
 	using UnityEngine.EventSystems;
 	using View;
-//	using View.Openers;
 	using View.UI;
 	using View.WheelOfFortune;
 

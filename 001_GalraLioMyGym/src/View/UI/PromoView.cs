@@ -1,6 +1,5 @@
 using System;
 using GalraLio.MyGym.Data;
-using GalraLio.MyGym.View.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
 

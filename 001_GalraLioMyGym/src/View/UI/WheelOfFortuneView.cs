@@ -8,8 +8,6 @@ using strange.extensions.mediation.impl;
 using GalraLio.MyGym.Core.Strange;
 using GalraLio.MyGym.Core.Timer;
 using GalraLio.MyGym.Logic.Facades;
-using GalraLio.MyGym.View.UI.Base;
-using GalraLio.MyGym.View.UI.Quests;
 using GalraLio.MyGym.View.UI.WindowTypes;
 using GalraLio.MyGym.View.WheelOfFortune;
 

@@ -3,7 +3,6 @@ using System.Linq;
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Data.Estate;
 using GalraLio.MyGym.Data.Room;
-using GalraLio.MyGym.Logic.Common.Enums;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Logic.Estate;
 using GalraLio.MyGym.Logic.Estate.Facade;

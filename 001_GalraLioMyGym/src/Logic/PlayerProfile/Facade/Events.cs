@@ -1,9 +1,4 @@
-using GalraLio.MyGym.Legacy.Person.PersonStatSystemRelated.Perks.Elements;
-using GalraLio.MyGym.Logic.Analytics;
-using GalraLio.MyGym.Logic.Analytics.Amplitude.EventsDefinitions;
-using GalraLio.MyGym.Logic.Core.ExpSystem;
 using GalraLio.MyGym.Logic.Core.Saves.Data;
-using GalraLio.MyGym.Logic.Game;
 using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.MyGym.Logic.Shop.Facade;
 using GalraLio.MyGym.Logic.Shop.Items;

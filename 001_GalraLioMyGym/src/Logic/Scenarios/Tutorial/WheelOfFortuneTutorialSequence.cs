@@ -6,9 +6,7 @@ using UnityEngine.Events;
 
 using UnityEngine.EventSystems;
 
-using Galralio.Base.Limp;
 
-using GalraLio.MyGym.Legacy.Person.PersonStatSystemRelated.Training;
 
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Logic.Facades;
@@ -16,17 +14,9 @@ using GalraLio.MyGym.Logic.Rewards;
 
 using GalraLio.MyGym.View;
 
-using GalraLio.MyGym.View.Layers;
-using GalraLio.MyGym.View.Manager;
-using GalraLio.MyGym.View.Motion;
-using GalraLio.MyGym.View.Tutorial;
-using GalraLio.MyGym.View.Tutorial.Actions;
-using GalraLio.MyGym.View.Tutorial.Conditions;
 
 using GalraLio.MyGym.View.UI;
-using GalraLio.MyGym.View.UI.GenericViewLib;
 using GalraLio.MyGym.View.UI.HUD;
-using GalraLio.MyGym.View.UI.HUD.Bucket;
 using GalraLio.MyGym.View.UI.WindowTypes;
 
 namespace GalraLio.MyGym.Logic.Scenarios.Tutorial

@@ -1,7 +1,6 @@
 using System;
 using GalraLio.MyGym.Data.Person.Info;
 using GalraLio.MyGym.View.Actors.Helpers;
-using GalraLio.MyGym.View.UI.Base;
 using UnityEngine;
 using UnityEngine.UI;
 

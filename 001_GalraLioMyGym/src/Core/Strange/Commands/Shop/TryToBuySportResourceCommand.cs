@@ -1,7 +1,5 @@
 using System;
 using GalraLio.MyGym.Core;
-using GalraLio.MyGym.Data.Core.Prices;
-using GalraLio.MyGym.Data.Estate.Shop;
 using GalraLio.MyGym.Data.Room;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Logic.Shop.Facade;

@@ -1,7 +1,6 @@
 using GalraLio.MyGym.Logic.Common.SkipLogic;
 using GalraLio.MyGym.Logic.Shop.Items;
 using GalraLio.MyGym.View.UI.Windows;
-using GalraLio.MyGym.View.UI.Windows.Locks;
 using strange.extensions.command.impl;
 
 namespace GalraLio.MyGym.Core.Strange.Commands.Shop

@@ -7,7 +7,6 @@ using strange.extensions.command.impl;
 using GalraLio.MyGym.Core.Strange.Signals;
 using GalraLio.MyGym.Core.PlatformSpecific;
 using GalraLio.MyGym.Data;
-using UnityEngine.Assertions;
 
 namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 {

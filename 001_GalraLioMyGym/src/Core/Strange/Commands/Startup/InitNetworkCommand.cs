@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using strange.extensions.command.impl;
 using GalraLio.MyGym.Core.Network;
-using GalraLio.MyGym.Core.Network.Core;
 using GalraLio.MyGym.Core.Network.Requests;
 using GalraLio.MyGym.Core.Strange.Signals;
 using GalraLio.MyGym.Core.PlatformSpecific;

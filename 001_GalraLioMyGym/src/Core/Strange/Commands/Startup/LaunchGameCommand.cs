@@ -11,7 +11,6 @@ using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Shop.Facade;
 using GalraLio.MyGym.Logic.FacadesBase;
 using GalraLio.MyGym.Logic.Core;
-using GalraLio.MyGym.Network.Messages;
 using GalraLio.MyGym.Logics;
 
 namespace GalraLio.MyGym.Core.Strange.Commands.Startup

@@ -1,5 +1,4 @@
 using GalraLio.MyGym.Core;
-using GalraLio.MyGym.Data.Estate.Static;
 using GalraLio.MyGym.Data.Room;
 using GalraLio.MyGym.Logic.Estate.Facade;
 using GalraLio.MyGym.Logic.Shop.Items;
@@ -8,7 +7,6 @@ using GalraLio.MyGym.Presentation.Providers;
 using GalraLio.MyGym.View.Actors;
 using GalraLio.MyGym.View.CameraHelpers;
 using UnityEngine;
-using GalraLio.Extensions;
 
 namespace GalraLio.MyGym.Core.Strange.Commands.Technical
 {

@@ -1,6 +1,5 @@
 using GalraLio.MyGym.Core.Custom;
 using GalraLio.MyGym.Core.Sessions;
-using GalraLio.Analytics;
 using strange.extensions.command.impl;
 using GalraLio.MyGym.View.UI;
 

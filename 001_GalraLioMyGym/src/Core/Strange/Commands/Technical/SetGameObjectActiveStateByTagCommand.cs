@@ -1,6 +1,5 @@
 using strange.extensions.command.impl;
 using UnityEngine;
-using GalraLio.MyGym.Core.Strange.Messengers;
 using UnityEngine.SceneManagement;
 
 namespace GalraLio.MyGym.Core.Strange.Commands.Technical

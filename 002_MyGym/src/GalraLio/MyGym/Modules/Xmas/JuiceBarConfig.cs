@@ -7,7 +7,6 @@ using UnityEngine;
 
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Logic.Currencies;
-using GalraLio.MyGym.DataProcessing;
 
 namespace GalraLio.MyGym.Modules.Xmas
 {

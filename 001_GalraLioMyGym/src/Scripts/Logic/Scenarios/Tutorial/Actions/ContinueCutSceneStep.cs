@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using System.Linq;
 using GalraLio.MyGym.Logic.Tutorial.CutScenes;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using UnityEngine;
 
 namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.View.Rooms.BlockGridRoom;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using JetBrains.Annotations;
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Logic.Estate.Facade;
 using GalraLio.MyGym.Logic.Persons;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.Presentation;
 using GalraLio.MyGym.View.Actors;
 using GalraLio.MyGym.View.UI.OverheadUI;

@@ -1,7 +1,6 @@
 using HutongGames.PlayMaker;
 using GalraLio.MyGym.Data.Room;
 using GalraLio.MyGym.Logic.Rooms.Facade;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.Presentation;
 using GalraLio.MyGym.View.CameraHelpers;
 using GalraLio.MyGym.View.Rooms;

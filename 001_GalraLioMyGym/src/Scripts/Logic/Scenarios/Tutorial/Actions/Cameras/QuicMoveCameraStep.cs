@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.View.CameraHelpers;
 using UnityEngine;
 

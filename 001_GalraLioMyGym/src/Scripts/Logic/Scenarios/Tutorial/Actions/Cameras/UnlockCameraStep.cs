@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using JetBrains.Annotations;
 using GalraLio.MyGym.View.CameraHelpers;
 using UnityEngine;

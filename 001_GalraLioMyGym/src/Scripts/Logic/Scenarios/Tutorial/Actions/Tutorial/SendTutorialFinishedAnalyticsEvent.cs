@@ -1,5 +1,4 @@
 using GalraLio.MyGym.Core.Analytics;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 
 namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.Tutorial
 {

@@ -1,6 +1,5 @@
 using HutongGames.PlayMaker;
 using GalraLio.MyGym.Core.Analytics;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 
 namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.Tutorial
 {

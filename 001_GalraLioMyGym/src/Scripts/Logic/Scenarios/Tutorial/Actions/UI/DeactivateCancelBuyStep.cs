@@ -1,4 +1,3 @@
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using JetBrains.Annotations;
 using GalraLio.MyGym.Presentation;
 using UnityEngine;

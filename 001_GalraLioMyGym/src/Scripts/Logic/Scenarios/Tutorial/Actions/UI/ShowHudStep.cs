@@ -1,4 +1,3 @@
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.Presentation;
 
 namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.UI

@@ -1,5 +1,4 @@
 using HutongGames.PlayMaker;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.View.Actors;
 using GalraLio.MyGym.View.UI.Windows.Dialogs;

@@ -1,10 +1,8 @@
 using HutongGames.PlayMaker;
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Data.Room;
-using GalraLio.MyGym.Logic.Economy.Currency;
 using GalraLio.MyGym.Logic.Rooms.Facade;
 using GalraLio.MyGym.Logic.Rooms.Types;
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using JetBrains.Annotations;
 using GalraLio.MyGym.Presentation.Facades;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using GalraLio.MyGym.Logic.Tutorial.FSM;
 using GalraLio.MyGym.Presentation;
 using GalraLio.MyGym.View.UI.HUD.Elements.Buttons;
 using GalraLio.MyGym.View.UI.HUD.Elements.Counters;
