@@ -68,9 +68,11 @@ namespace UnityEngine
 
 	public static class Debug
 	{
+		static readonly object writing = new object();
+
 		internal static void Write(LogType type, string text)
 		{
-			lock (EngineHost.OpenedUrls)
+			lock (writing)
 			{
 				var line = $"[{type}] {text}";
 				EngineHost.LogWriter?.WriteLine(line);

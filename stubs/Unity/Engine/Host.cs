@@ -1,7 +1,8 @@
 // Stand-in of the engine's player, as seen by a host program (the console Player, tests).
 //
 // Host surface (UnityEngine.EngineHost, all static):
-//   Reset()                              empty the scene, zero Time, new loop context; the caller's thread becomes the loop thread
+//   Reset()                              empty the scene (OnDisable/OnDestroy sent), zero Time, new loop context; the caller's
+//                                        thread becomes the loop thread. Host settings and registered resources are kept
 //   Frame(dt) / Frames(n, dt)            run one / n frames of dt seconds (Start, Update, coroutines, posted async
 //                                        continuations, LateUpdate, end-of-frame Destroy)
 //   Advance(seconds, dt = 1/30)          run frames until that much unscaled time has passed

@@ -1,5 +1,5 @@
 // Stand-in of the engine's object model: Object, GameObject, Component, Behaviour, MonoBehaviour.
-// One live scene (World.All); lifecycle messages are delivered by Lifecycle/PlayerLoop (PlayerLoop.cs).
+// One live scene (World.All); messages are delivered by Lifecycle (Lifecycle.cs) and the player loop (PlayerLoop.cs).
 using System;
 using System.Collections;
 using System.Collections.Generic;
