@@ -36,9 +36,21 @@ namespace GalraLio.MyGym.Data
 			return key != null && Texts.TryGetValue(key, out text) ? text : key;
 		}
 
+		/// <summary>
+		/// The text formatted with args; a text that names more arguments than given is returned
+		/// unformatted (InitNetworkCommand formats the maintenance message with one, then two).
+		/// </summary>
 		public static string Get(string key, params object[] args)
 		{
-			return string.Format(Get(key), args);
+			var text = Get(key);
+			try
+			{
+				return string.Format(text, args);
+			}
+			catch (System.FormatException)
+			{
+				return text;
+			}
 		}
 	}
 }
