@@ -9,6 +9,8 @@ using System.Net.Sockets;
 using System.Threading;
 using GalraLio.MyGym.Core.Network;
 using GalraLio.MyGym.Core.Strange;
+using strange.extensions.command.api;
+using strange.extensions.signal.impl;
 using UnityEngine;
 using Xunit;
 
@@ -37,6 +39,14 @@ public static class GameRun
 		return SceneBuilder.Build();
 	}
 
+	/// <summary>Builds the scene anew in the same data folder: the game restarts.</summary>
+	public static GameContextView Restart()
+	{
+		EngineHost.Reset();
+		lock (Log) Log.Clear();
+		return SceneBuilder.Build();
+	}
+
 	/// <summary>Runs frames until the condition holds or the time is up; returns the condition.</summary>
 	public static bool RunUntil(Func<bool> condition, float seconds = 20)
 	{
@@ -59,6 +69,14 @@ public static class GameRun
 	public static int IndexOf(string text)
 	{
 		lock (Log) return Log.FindIndex(line => line.Contains(text));
+	}
+
+	/// <summary>Executes the command through the context's command binder with its payload, as the
+	/// signal of a caller the program lacks would.</summary>
+	public static void Execute<TCommand, TPayload>(GameContextView view, TPayload payload)
+	{
+		view.Binder.GetInstance<ICommandBinder>().Bind<Signal<TPayload>>().To<TCommand>().Once();
+		view.Binder.GetInstance<Signal<TPayload>>().Dispatch(payload);
 	}
 
 	/// <summary>A port on this machine that nothing listens on.</summary>

@@ -52,7 +52,7 @@ namespace GalraLio
 
         public static void LogErrorFormat(string format, params object[] args)
         {
-            Logger.LogFormat(format, args);
+            Logger.LogError(string.Format(format, args));
         }
 
         public static void LogException(Exception e)

@@ -14,7 +14,6 @@ using GalraLio.MyGym.Logic.Rewards;
 using GalraLio.MyGym.Presentation.Facades;
 using GalraLio.MyGym.Presentation.Openers;
 using GalraLio.MyGym.View.News;
-using GalraLio.MyGym.View.Actors;
 using GalraLio.MyGym.View.CameraHelpers;
 using GalraLio.MyGym.View.Rewards;
 using GalraLio.MyGym.View.Rooms;
@@ -31,6 +30,7 @@ using GalraLio.MyGym.View.UI.Windows.General;
 using GalraLio.MyGym.View.WheelOfFortune;
 using GalraLio.MyGym.Modules.JuiceBar.UI.Windows;
 using HutongGames.PlayMaker;
+using HutongGames.PlayMaker.Actions;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -76,13 +76,28 @@ public static class SceneBuilder
 		Child("btnWatchAd", wheelWindow, typeof(Button));
 		var fsm = Child("Wheel", wheelWindow, typeof(PlayMakerFSM)).GetComponent<PlayMakerFSM>();
 		fsm.startState = "Idle";
-		fsm.states.Add(new FsmState { name = "Idle" });
 		fsm.variables.Add(new FsmArray { Name = "PrizeIconArray" });
 		fsm.variables.Add(new FsmArray { Name = "PrizeValueArray" });
 		var spin = fsm.gameObject.AddComponent<SpinWheel>();
 		spin.FSM = fsm;
+		spin.wheelSize = 12;
 		spin.animationCurves = new List<AnimationCurve> { new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, 1)) };
 		gui.wheelOfFortune = (WheelOfFortuneView)Window(null, wheelWindow, typeof(WheelOfFortuneView), true);
+		// The wheel's machine: shows the prizes, offers the spin button on enableSpin, spins, shows the
+		// prize for a second, then ends the spin.
+		var btnSpin = Child("btnSpin", wheelWindow, typeof(Button));
+		btnSpin.SetActive(false);
+		btnSpin.GetComponent<Button>().onClick.AddListener(() => fsm.SendEvent("Spin"));
+		void State(string name, string onEvent, string to, params FsmStateAction[] actions) => fsm.states.Add(new FsmState
+			{ name = name, actions = actions.ToList(), transitions = { new FsmTransition { @event = onEvent, to = to } } });
+		FsmStateAction Call(Component target, string method) => new CallMethod { behaviour = target, methodName = method };
+		FsmStateAction Show<T>(string array, string slot) where T : Component => new ArrayToUi { array = new FsmArray { Name = array },
+			targets = Enumerable.Range(1, 12).Select(i => (Component)wheelWindow.transform.Find(slot + i).GetComponent<T>()).ToList() };
+		State("Idle", "enableSpin", "Ready", Call(gui.wheelOfFortune, "SetUpArrays"), Show<Image>("PrizeIconArray", "spriteImage"), Show<Text>("PrizeValueArray", "textItem"));
+		State("Ready", "Spin", "Spinning", new ActivateGameObject { gameObject = btnSpin, resetOnExit = true });
+		State("Spinning", "GetPrize", "Prize", Call(spin, "Spin"));
+		State("Prize", "FINISHED", "End", new Wait { time = new FsmFloat { Value = 1 } });
+		State("End", "Restart", "Idle", Call(gui.wheelOfFortune, "SpinEnded"));
 
 		var confirm = Child("ConfirmWindow", guiObject);
 		var panel = Child("panel", confirm);
@@ -105,9 +120,10 @@ public static class SceneBuilder
 		var rewardView = rewarder.AddComponent<VisualRewarderView>();
 		Set(rewardView, "flyingItemPrefab", Resources.Load<FlyingRewardItem>("Prefabs/FlyingRewardItem"));
 		Set(rewardView, "popUpPrefab", Resources.Load<RewardsPopUp>("Prefabs/RewardsPopUp"));
+		Set(rewardView, "explosionPrefab", Resources.Load<ParticleSystem>("Prefabs/RewardExplosion"));
 		Set(rewardView, "rewards", new List<RewardOptionsItem> { new RewardOptionsItem { Type = RewardType.Resources, MaxExplosionWhen = 10, ParticlesCountType = ParticlesCountType.DivideByTwo } });
 		Set(rewardView, "currencies", Enum.GetValues(typeof(CurrencyType)).Cast<CurrencyType>()
-			.Select(type => new CurrencyOptionsItem { Type = type, MaxExplosionWhen = 1000, ParticlesCountType = ParticlesCountType.Pow }).ToList());
+			.Select(type => new CurrencyOptionsItem { Type = type, MaxExplosionWhen = 1000, ParticlesCountType = ParticlesCountType.Pow, Particles = new Material { name = type + "Particles" } }).ToList());
 		Set(Child("CoinsGoal", rewarder, typeof(RewardGoal)).GetComponent<RewardGoal>(), "currencyType", CurrencyType.Coins);
 		Set(Child("BucksGoal", rewarder, typeof(RewardGoal)).GetComponent<RewardGoal>(), "currencyType", CurrencyType.Bucks);
 
@@ -128,16 +144,16 @@ public static class SceneBuilder
 			zoneSign.SetAnchor(anchor.GetComponent<ZoneSignAnchor>());
 		}
 
-		// Rooms
+		// Rooms, in the club (a tutorial's camera looks for a position provider beside the room)
+		var club = Root("Club");
 		foreach (RoomType type in Enum.GetValues(typeof(RoomType)))
 		{
-			var room = Root(type.ToString()).AddComponent<RoomView>();
+			var room = Child(type.ToString(), club).AddComponent<RoomView>();
 			room.roomType = type;
 			room.lockedText = Child("lockedText", room.gameObject, typeof(Text)).GetComponent<Text>();
 			if (type == RoomType.FitnessRoom) room.equipment = new[] { Child("Equipment1", room.gameObject).transform };
 		}
 		Root("UnblockableCell", typeof(UnblockableCell));
-		Root("Person", typeof(CharacterActor));
 
 		// City objects: the wheel, mailbox, sport agency, storage, coming-soon stadium
 		var wheel = Root("WheelOfFortuneBase", typeof(Animator));
@@ -160,8 +176,10 @@ public static class SceneBuilder
 		Root("Events", typeof(GalraLio.MyGym.Core.Strange.UnityEventsListener));
 		// The context exists before the presenters wake: each pulls in its logic component when injected.
 		var contextObject = Root("Game Context", typeof(GameContextView));
-		Set(Root("Notifications", typeof(PresentationNotifications)).GetComponent<PresentationNotifications>(), "notifications",
-			Notifications.Select((name, i) => new PresentationNotifications.NotificationDescription { name = name, id = (i + 1).ToString() }).ToArray());
+		var notifications = Root("Notifications", typeof(PresentationNotifications)).GetComponent<PresentationNotifications>();
+		Set(notifications, "notifications", Notifications.Select((name, i) => new PresentationNotifications.NotificationDescription
+			{ name = name, id = (i + 1).ToString(), smallIcon = "notification_small", largeIcon = "", useSound = true, customSoundName = "", useVibration = true }).ToArray());
+		Set(notifications, "deadZoneTime", 60f);
 		Set(Root("Rooms", typeof(RoomsPresenterGame)).GetComponent<RoomsPresenterGame>(), "activeRoom", RoomType.FitnessRoom.ToString());
 		Root("PlayerProfile", typeof(PresentationPlayerProfile));
 		Root("JuiceBar", typeof(PresentationJuiceBarGame));

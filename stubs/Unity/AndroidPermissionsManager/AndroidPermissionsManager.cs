@@ -1,6 +1,6 @@
 // Stand-in for the Android runtime-permissions plug-in (a device service): AndroidPermissionsManager
 // keeps the granted permissions (Granted); a request is answered at once through the callback, as a
-// user who grants every permission asked for.
+// user who grants every permission asked for except those in Refused.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -19,6 +19,7 @@ public class AndroidPermissionCallback
 public static class AndroidPermissionsManager
 {
 	public static readonly HashSet<string> Granted = new HashSet<string>();
+	public static readonly HashSet<string> Refused = new HashSet<string>();
 
 	public static bool IsPermissionGranted(string permission) => Granted.Contains(permission);
 
@@ -26,6 +27,12 @@ public static class AndroidPermissionsManager
 	{
 		foreach (var permission in permissions)
 		{
+			if (Refused.Contains(permission))
+			{
+				Debug.Log($"AndroidPermissionsManager: {permission} denied by the user.");
+				callback.onDenied?.Invoke(permission);
+				continue;
+			}
 			Granted.Add(permission);
 			Debug.Log($"AndroidPermissionsManager: {permission} granted by the user.");
 			callback.onGranted?.Invoke(permission);

@@ -2,9 +2,11 @@
 // constants and AppodealAdType overloads) and the listener interfaces. No ad network is reached:
 // initialize() enables the requested ad types; cache() makes an ad of an enabled type "loaded" and
 // reports it to the listener (failed-to-load for a type not enabled); show() uses the loaded ad up
-// and plays a simulated view the user watches to the end: shown, then (rewarded video) finished with
-// a reward of 1, then closed. Everything is logged; state is kept in the static class.
+// and plays a simulated view the user watches to the end (unless WatchToEnd is off), reported at the
+// next frame from the SDK's own thread: shown, then (rewarded video) finished with a reward of 1, then
+// closed. Everything is logged; state is kept in the static class.
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using AppodealAds.Unity.Common;
 using UnityEngine;
 
@@ -46,6 +48,10 @@ namespace AppodealAds.Unity.Api
 		public const int REWARDED_VIDEO = (int)AppodealAdType.RewardedVideo;
 
 		static int enabledTypes, loadedTypes;
+		static readonly object gate = new object();
+
+		/// <summary>Whether the user watches a rewarded video to the end (false: closes it early, unrewarded).</summary>
+		public static bool WatchToEnd = true;
 		static IRewardedVideoAdListener rewardedListener;
 		static IInterstitialAdListener interstitialListener;
 
@@ -78,7 +84,7 @@ namespace AppodealAds.Unity.Api
 		public static void cache(int adType)
 		{
 			var ok = (enabledTypes & adType) == adType;
-			if (ok) loadedTypes |= adType;
+			if (ok) lock (gate) loadedTypes |= adType;
 			Debug.Log($"Appodeal: cache {adType}: {(ok ? "loaded" : "not initialized for this type")}.");
 			if ((adType & REWARDED_VIDEO) != 0)
 				if (ok) rewardedListener?.onRewardedVideoLoaded(false); else rewardedListener?.onRewardedVideoFailedToLoad();
@@ -100,20 +106,28 @@ namespace AppodealAds.Unity.Api
 		public static bool show(int adType) => show(adType, "default");
 		public static bool show(int adType, string placement)
 		{
-			if (!isLoaded(adType)) return false;
-			loadedTypes &= ~adType;
-			Debug.Log($"Appodeal: showing ad {adType} at placement '{placement}'; the user watches it to the end.");
-			if (adType == REWARDED_VIDEO)
+			lock (gate)
 			{
-				rewardedListener?.onRewardedVideoShown();
-				rewardedListener?.onRewardedVideoFinished(1, "reward");
-				rewardedListener?.onRewardedVideoClosed(true);
+				if (!isLoaded(adType)) return false;
+				loadedTypes &= ~adType;
 			}
-			else
+			var watched = WatchToEnd;
+			Debug.Log($"Appodeal: showing ad {adType} at placement '{placement}'; the user watches it {(watched ? "to the end" : "in part")}.");
+			// As on a device, the view's events come after show() has returned (next frame), from the SDK's thread.
+			PlayerLoop.context.Post(_ => Task.Run(() =>
 			{
-				interstitialListener?.onInterstitialShown();
-				interstitialListener?.onInterstitialClosed();
-			}
+				if (adType == REWARDED_VIDEO)
+				{
+					rewardedListener?.onRewardedVideoShown();
+					if (watched) rewardedListener?.onRewardedVideoFinished(1, "reward");
+					rewardedListener?.onRewardedVideoClosed(watched);
+				}
+				else
+				{
+					interstitialListener?.onInterstitialShown();
+					interstitialListener?.onInterstitialClosed();
+				}
+			}), null);
 			return true;
 		}
 	}

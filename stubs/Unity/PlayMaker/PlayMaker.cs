@@ -3,11 +3,13 @@
 // FsmFloat/FsmInt/FsmString/FsmGameObject/FsmArray, FsmEvent.
 // The machine starts in startState at the component's Start and is run by the player loop: entering
 // a state calls OnEnter of its actions in order, every frame OnUpdate of the unfinished ones, leaving
-// it OnExit of those entered. An event (Fsm.Event, SendEvent) follows the active state's transition
+// it OnExit of those entered. Disabling the component leaves the active state; enabled again, the
+// machine starts over in startState. An event (Fsm.Event, SendEvent) follows the active state's transition
 // for it at once (no transition: ignored); when every action of the active state has called Finish()
 // the event "FINISHED" is sent. Action fields of variable types that are missing are "None"
 // (IsNone); one with a Name is the FSM variable of that name (shared by every action and by
-// FsmVariables; made on first use).
+// FsmVariables; made on first use). An event sent to an enabled machine before its Start starts it
+// first (a cut scene is played right after it is instantiated).
 // As data (fields of the component in a .prefab.json; "$type" must come first in its object):
 //   { "type": "PlayMakerFSM", "fields": {
 //       "startState": "Intro",
@@ -35,7 +37,11 @@ public class PlayMakerFSM : MonoBehaviour
 
 	public void SendEvent(string eventName) => Fsm.Event(eventName);
 
-	void Start() => Fsm.Start();
+	[NonSerialized] bool started;
+
+	void Start() { started = true; Fsm.Start(); }
+	void OnEnable() { if (started) Fsm.Start(); }
+	void OnDisable() => Fsm.Stop();
 	void Update() => Fsm.Update();
 }
 
@@ -125,12 +131,14 @@ namespace HutongGames.PlayMaker
 
 		public void Event(string eventName)
 		{
+			if (ActiveState == null && owner.isActiveAndEnabled) Start();
 			var transition = ActiveState?.transitions.FirstOrDefault(t => t.@event == eventName);
 			if (transition != null) SetState(transition.to);
 		}
 
 		internal void Start()
 		{
+			if (ActiveState != null) return;
 			foreach (var action in owner.states.SelectMany(s => s.actions))
 			{
 				action.Fsm = this;
@@ -150,9 +158,14 @@ namespace HutongGames.PlayMaker
 			SetState(owner.startState);
 		}
 
+		internal void Stop()
+		{
+			SetState(null);
+		}
+
 		void SetState(string name)
 		{
-			var next = owner.states.FirstOrDefault(s => s.name == name)
+			var next = name == null ? null : owner.states.FirstOrDefault(s => s.name == name)
 				?? throw new InvalidOperationException($"FSM on '{owner.name}' has no state '{name}'");
 			if (ActiveState != null)
 				foreach (var action in ActiveState.actions.Where(a => a.entered))
@@ -162,6 +175,7 @@ namespace HutongGames.PlayMaker
 				}
 			ActiveState = next;
 			var change = ++stateChanges;
+			if (next == null) return;
 			foreach (var action in next.actions) action.Finished = false;
 			foreach (var action in next.actions)
 			{

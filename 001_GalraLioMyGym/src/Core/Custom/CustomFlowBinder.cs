@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using strange.extensions.signal.impl;
 
 namespace GalraLio.MyGym.Core.Custom
 {
@@ -36,9 +35,9 @@ namespace GalraLio.MyGym.Core.Custom
         public Type releaseEmitterType;
 
         /// <summary>
-        /// Adds a module; at most 64 modules.
+        /// Adds a module whose emitter is a Signal type; at most 64 modules.
         /// </summary>
-        public Module Bind<TEmitter>(string startKey, string readyKey, params Module[] dependencies) where TEmitter : Signal
+        public Module Bind(Type emitter, string startKey, string readyKey, params Module[] dependencies)
         {
             var module = new Module
             {
@@ -46,7 +45,7 @@ namespace GalraLio.MyGym.Core.Custom
                 Dependencies = dependencies.Aggregate(0L, (mask, dependency) => mask | dependency.Id),
                 StartKey = startKey,
                 ReadyKey = readyKey,
-                Emitter = typeof(TEmitter)
+                Emitter = emitter
             };
             Modules.Add(startKey, module);
             return module;

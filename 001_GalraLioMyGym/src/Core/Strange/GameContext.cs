@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using strange.extensions.context.impl;
 using strange.extensions.signal.impl;
@@ -73,6 +74,14 @@ namespace GalraLio.MyGym.Core.Strange
         {
         }
 
+        /// <summary>
+        /// The custom flow's emitter of one add-on: installs it.
+        /// </summary>
+        [Implements]
+        public class InstallAddonSignal<TAddon> : Signal where TAddon : IAddonInstaller
+        {
+        }
+
         private static readonly IAddonInstaller[] addons = { new JuiceBarInstaller(), new XmasInstaller() };
 
         private readonly TutorialStateProvider tutorialState = new TutorialStateProvider();
@@ -105,6 +114,8 @@ namespace GalraLio.MyGym.Core.Strange
             injectionBinder.Bind<SoomlaGlobalContext>().ToSingleton();
             injectionBinder.Bind<StartupWatch>().ToSingleton();
             injectionBinder.Bind<CustomFlowBinder>().ToSingleton();
+            injectionBinder.Bind<SignalScheduler>().ToSingleton();
+            injectionBinder.Bind<GameSignalsScheduler>().ToSingleton();
             injectionBinder.Bind<IAdvertisementNetwork>().To<AppodealExtension>().ToSingleton();
             injectionBinder.Bind<ITutorialStateProvider>().ToValue(tutorialState);
             injectionBinder.Bind<LogicAdvertisements>().ToSingleton();
@@ -197,16 +208,30 @@ namespace GalraLio.MyGym.Core.Strange
         }
 
         /// <summary>
-        /// Add-ons by priority: their app bindings before the configs are fetched, then their game
-        /// components and logic. The logic components are made here, before LaunchGame loads the
-        /// save into them; LogicNotifications needs its presenter and is made when it is injected.
+        /// The add-ons are the custom flow's modules: each starts on its name once the add-ons of
+        /// higher priority are ready, installs its app bindings, game components and logic, and
+        /// reports "<name>Ready"; when all are ready the flow releases the startup. The logic
+        /// components are made here, before LaunchGame loads the save into them;
+        /// LogicNotifications needs its presenter and is made when it is injected.
         /// </summary>
         protected override void postBindings()
         {
-            var ordered = addons.OrderByDescending(addon => addon.Priority).ToList();
-            ordered.ForEach(addon => addon.AppContextInstaller.Install(injectionBinder, commandBinder));
-            ordered.ForEach(addon => addon.GameContextInstaller.Install(injectionBinder, commandBinder));
-            ordered.ForEach(addon => addon.LogicInitializer.Prepare());
+            var flow = injectionBinder.GetInstance<CustomFlowBinder>();
+            flow.releaseEmitterType = typeof(StartupSignal);
+            var modules = new Dictionary<IAddonInstaller, CustomFlowBinder.Module>();
+            foreach (var addon in addons.OrderByDescending(addon => addon.Priority))
+            {
+                var emitter = typeof(InstallAddonSignal<>).MakeGenericType(addon.GetType());
+                var module = modules[addon] = flow.Bind(emitter, addon.Name, addon.Name + "Ready",
+                    modules.Where(bound => bound.Key.Priority > addon.Priority).Select(bound => bound.Value).ToArray());
+                ((Signal)injectionBinder.GetInstance(emitter)).AddListener(() =>
+                {
+                    addon.AppContextInstaller.Install(injectionBinder, commandBinder);
+                    addon.GameContextInstaller.Install(injectionBinder, commandBinder);
+                    addon.LogicInitializer.Prepare();
+                    injectionBinder.GetInstance<InstallModuleChannel>().Dispatch(module.ReadyKey);
+                });
+            }
 
             tutorialState.LogicTutorial = injectionBinder.GetInstance<LogicTutorial>();
             injectionBinder.GetInstance<IPlayerProfileManager>();
@@ -226,14 +251,15 @@ namespace GalraLio.MyGym.Core.Strange
         }
 
         /// <summary>
-        /// Logs the startup's progress, then starts it.
+        /// Logs the startup's progress, then starts the add-ons; the last one ready starts the startup.
         /// </summary>
         public override void Launch()
         {
             injectionBinder.GetInstance<PerformingLoadingStep>().AddListener(step => Debug.Log("Loading step: " + step));
             injectionBinder.GetInstance<SwitchGameState>().AddListener(state => Debug.Log("Game state: " + state));
             injectionBinder.GetInstance<GameStarted>().AddListener(initial => Debug.Log("Game started, first session: " + initial));
-            injectionBinder.GetInstance<StartupSignal>().Dispatch();
+            foreach (var addon in addons)
+                injectionBinder.GetInstance<InstallModuleChannel>().Dispatch(addon.Name);
         }
 
         private void BindZone<T>(GameZone zone) where T : ZoneInfoProvider

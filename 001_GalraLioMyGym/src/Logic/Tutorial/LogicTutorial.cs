@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using GalraLio.MyGym.Core.Strange.Signals;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Logic.Core.Saves.Data.Components;
 using GalraLio.MyGym.Logic.Scenarios;
@@ -22,7 +21,8 @@ namespace GalraLio.MyGym.Logic.Tutorial
 	/// check (at game start) loads the sequences, injects them and keeps those that are not
 	/// finished, belong to the current game mode and accept Init; Init runs only then. Every check
 	/// starts the kept sequences that are needed, highest priority first, never a second blocking
-	/// one while one runs. A finished sequence and a level-up trigger the next check.
+	/// one while one runs. A finished sequence triggers the next check; a sequence may ask for one
+	/// (room unlocks).
 	/// </summary>
 	public class LogicTutorial : PersistentLogic<TutorialSaveModel>
 	{
@@ -38,9 +38,6 @@ namespace GalraLio.MyGym.Logic.Tutorial
 		[Inject]
 		public Game Game { get; set; }
 
-		[Inject]
-		public LevelUpSignal LevelUpSignal { get; set; }
-
 		private List<TutorialSequence> sequences;
 		private List<TutorialSequence> candidates;
 		private readonly List<TutorialSequence> running = new List<TutorialSequence>();
@@ -51,21 +48,6 @@ namespace GalraLio.MyGym.Logic.Tutorial
 		}
 
 		public override void OnGameStarted(bool isInitialSave)
-		{
-			StartNeededSequences();
-		}
-
-		protected override void Start()
-		{
-			LevelUpSignal.AddListener(OnLevelUp);
-		}
-
-		protected override void CleanUp()
-		{
-			LevelUpSignal.RemoveListener(OnLevelUp);
-		}
-
-		private void OnLevelUp(int level)
 		{
 			StartNeededSequences();
 		}

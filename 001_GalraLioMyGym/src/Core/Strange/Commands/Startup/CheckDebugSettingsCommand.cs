@@ -50,6 +50,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 			else
 			{
 				Retain();
+				InitAdminKey();
 				// adminKey is set only by InitAdminKey, which compiles only in DEBUG builds.
 				var response = await ServerApi.GetCidAsync(debug.ProfileId, adminKey);
 				if(!response.IsOk)

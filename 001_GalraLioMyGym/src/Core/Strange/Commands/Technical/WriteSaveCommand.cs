@@ -56,6 +56,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Technical
                 return;
             }
 
+            WriteUnpackedSaveAsJson(SaveData);
             var data = SaveParser.ToJson(SaveData.Result);
             var raw = SavePacker.Pack(data);
 
