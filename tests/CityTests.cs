@@ -48,7 +48,7 @@ public class CityTests : IDisposable
 		Get<Game>().Mode = mode;
 		var tutorial = Get<LogicTutorial>();
 		Assert.True(GameRun.RunUntil(() => Get<Game>().HasStarted && tutorial.IsAnyTutorialRunning == tutorialRunning
-			&& GameRun.Logged("Splash hidden.")));
+			&& GameRun.Logged("Splash hidden.")), string.Join("\n", GameRun.Log));
 	}
 
 	T Get<T>() => view.Binder.GetInstance<T>();

@@ -56,6 +56,7 @@ public class NotificationsTests
 			"\"SportsmenData\":{\"members\":[" + Sportsman(2, 40, "Amateur") + "]}," +
 			"\"LaneQuestData\":{\"current\":{\"state\":\"ProgressAccumulation\",\"timer\":" + Timer(300) + ",\"progressSeconds\":86400,\"cooldownSeconds\":14400}}");
 
+		foreach (var f in Directory.GetFiles(Application.persistentDataPath)) { Directory.CreateDirectory("/tmp/dev67/saved"); File.Copy(f, "/tmp/dev67/saved/" + Path.GetFileName(f), true); } // TEMP
 		EngineHost.SendApplicationPause(true);
 		AssertFires("1", 10);
 		AssertFires("2", 20);

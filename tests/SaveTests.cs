@@ -28,13 +28,19 @@ public class SaveTests
 		return task.Result;
 	}
 
-	/// <summary>A new player's game, run until its first save (the finished tutorial) is on the server.</summary>
-	static GameContextView PlayUntilUploaded(string url, out string cid)
+	/// <summary>A new player's game after a wheel ad view, run until the save holding it is written and uploaded.</summary>
+	static GameContextView PlayAndSave(string url, out string cid)
 	{
 		var view = GameRun.Start(url);
+		Assert.True(GameRun.RunUntil(() => view.Binder.GetInstance<Game>().HasStarted));
+		view.Binder.GetInstance<LogicWheelOfFortune>().IncViews();
+
 		var id = cid = view.Binder.GetInstance<LocallySavedData>().ClientId;
+		var local = Path.Combine(Application.persistentDataPath, id + ".save");
+		var pipeline = view.Binder.GetInstance<SavePipeline>();
 		var online = view.Binder.GetInstance<ISaveIoWorker>("Online");
-		Assert.True(GameRun.RunUntil(() => Await(online.Read(id)) != null));
+		int Views(byte[] raw) => raw == null ? -1 : (int)pipeline.FromBytes(raw).Components["WheelOfFortuneData"]["viewsMade"];
+		Assert.True(GameRun.RunUntil(() => File.Exists(local) && Views(File.ReadAllBytes(local)) == 1 && Views(Await(online.Read(id))) == 1));
 		return view;
 	}
 
@@ -42,21 +48,12 @@ public class SaveTests
 	public void WheelViewIsWrittenUploadedAndLoadedBack()
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
-		var view = GameRun.Start(server.Url);
-		Assert.True(GameRun.RunUntil(() => view.Binder.GetInstance<Game>().HasStarted));
-		view.Binder.GetInstance<LogicWheelOfFortune>().IncViews();
-
-		var cid = view.Binder.GetInstance<LocallySavedData>().ClientId;
-		var local = Path.Combine(Application.persistentDataPath, cid + ".save");
-		var pipeline = view.Binder.GetInstance<SavePipeline>();
-		var online = view.Binder.GetInstance<ISaveIoWorker>("Online");
-		int Views(byte[] raw) => raw == null ? -1 : (int)pipeline.FromBytes(raw).Components["WheelOfFortuneData"]["viewsMade"];
-		Assert.True(GameRun.RunUntil(() => File.Exists(local) && Views(File.ReadAllBytes(local)) == 1 && Views(Await(online.Read(cid))) == 1));
+		PlayAndSave(server.Url, out var cid);
 		Assert.Contains("\"viewsMade\": 1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savefile.unpacked.json")));
 
 		// Without the local file the restart loads the uploaded save.
-		File.Delete(local);
-		view = GameRun.Restart();
+		File.Delete(Path.Combine(Application.persistentDataPath, cid + ".save"));
+		var view = GameRun.Restart();
 		var game = view.Binder.GetInstance<Game>();
 		Assert.True(GameRun.RunUntil(() => game.HasStarted));
 		Assert.False(game.IsFirstSession);
@@ -99,7 +96,7 @@ public class SaveTests
 	public void ResetAccountWipesTheDeviceAndQuits(bool deleteFromServer)
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
-		var view = PlayUntilUploaded(server.Url, out var cid);
+		var view = PlayAndSave(server.Url, out var cid);
 		var data = Application.persistentDataPath;
 		// On a device the cache folder is beside the data folder, not in it.
 		EngineHost.SetPaths(null, data + "-cache");
@@ -121,7 +118,7 @@ public class SaveTests
 	public async Task ReadOnlyModeLoadsThatPlayersDataAndWritesNothing(bool byClientId)
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
-		PlayUntilUploaded(server.Url, out var cid);
+		PlayAndSave(server.Url, out var cid);
 		var debug = Resources.Load<DebugSettingsData>("Settings/DebugSettingsData");
 		try
 		{
@@ -131,7 +128,7 @@ public class SaveTests
 			var game = view.Binder.GetInstance<Game>();
 			Assert.True(GameRun.RunUntil(() => game.HasStarted));
 			Assert.True(game.IsReadOnly);
-			Assert.False(game.IsFirstSession);
+			Assert.Equal(1, view.Binder.GetInstance<LogicWheelOfFortune>().ViewsMade);
 			Assert.Equal(cid, view.Binder.GetInstance<LocallySavedData>().ClientId);
 			Assert.IsType<RemoteOnlyConflictSolver>(view.Binder.GetInstance<IAutoConflictSolver>());
 

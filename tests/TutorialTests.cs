@@ -7,13 +7,17 @@ using GalraLio.MyGym.Core.Strange;
 using GalraLio.MyGym.Core.Strange.Signals;
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Data.Quests.DailyQuest;
+using GalraLio.MyGym.Data.Room;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Core.Saves.Packers;
 using GalraLio.MyGym.Logic.Facades;
 using GalraLio.MyGym.Logic.Quests.DailyQuest;
+using GalraLio.MyGym.Logic.Rooms;
+using GalraLio.MyGym.Logic.Rooms.Facade;
 using GalraLio.MyGym.Logic.Scenarios.CutScenes;
 using GalraLio.MyGym.Logic.Scenarios.Tutorial;
+using GalraLio.MyGym.Logic.Scenarios.Tutorial.Sequences;
 using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.MyGym.Logic.Tutorial;
 using GalraLio.MyGym.View.CameraHelpers;
@@ -107,10 +111,10 @@ public class TutorialTests
 
 	[Theory]
 	[InlineData(2, "SecondVisitorTutorialSequence", "LinaGymTutorialSequence")]
-	[InlineData(3, "TutorBuyEquipQuest,TutorSequenceWheelOfFortuneUnlock", "TutorDailyQuests")]
-	[InlineData(4, "TutorBuyEquipQuest,TutorSequenceWheelOfFortuneUnlock", "")]
-	[InlineData(5, "TutorBuyEquipQuest,TutorSequenceFriends,TutorSquenceExpand,TutorSequenceWheelOfFortuneUnlock", "")]
-	public void SavedLevelStartsTheNeededSequencesOneBlockingAtATime(int level, string finished, string waiting)
+	[InlineData(3, "TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", "TutorDailyQuests")]
+	[InlineData(4, "TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", "")]
+	[InlineData(5, "TutorSequenceFriends,TutorSquenceExpand,TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", "")]
+	public void SavedLevelStartsTheNeededSequencesByPriorityOneBlockingAtATime(int level, string finished, string waiting)
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
 		var view = Start(server, level);
@@ -134,12 +138,67 @@ public class TutorialTests
 		var dialog = GUIRoot.instance.confirmWnd;
 
 		Assert.True(GameRun.RunUntil(() => dialog.IsShown && !tutorial.IsAnyTutorialRunning));
-		Assert.EndsWith("TutorSquenceExpand,TutorSequenceSportClubUnlock,TutorSequenceWheelOfFortuneUnlock", Finished(view));
+		Assert.Equal("TutorSequenceFriends,TutorSquenceExpand,TutorSequenceSportClubUnlock,TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", Finished(view));
 		Assert.Equal(Loc.Get("unlockSportClubHeader"), dialog.Header);
 		Assert.False(GameObject.Find("Cancel_left").GetComponent<Button>().interactable);
 		Assert.True(view.Binder.GetInstance<LogicWheelOfFortune>().HasFreeSpins());
 
 		EngineHost.Click(GameObject.Find("btnOk"));
 		Assert.True(GameRun.RunUntil(() => Finished(view).EndsWith(",TutorSequenceSportClubOpen")), Finished(view));
+	}
+
+	[Theory]
+	[InlineData(typeof(InitialTutorialSequence), 2, 0, 0, true, false)]
+	[InlineData(typeof(ThirdLevelExercisesTutorialSequence), 3, 0, 0, true, true)]
+	[InlineData(typeof(FourthLevelExercisesTutorialSequence), 5, 0, 0, true, false)]
+	[InlineData(typeof(DailyQuestTutorialSequence), 4, 0, 0, true, false)]
+	[InlineData(typeof(DecorTutorialSequence), 7, 0, 0, true, false)]
+	[InlineData(typeof(DecorTutorialSequence), 8, 0, 0, true, true)]
+	[InlineData(typeof(TrainersTutorialSequence), 9, 0, 0, true, false)]
+	[InlineData(typeof(TrainersTutorialSequence), 10, 0, 0, true, true)]
+	[InlineData(typeof(UnlockJuiceBarTutorialSequence), 8, 0, 0, true, false)]
+	[InlineData(typeof(UnlockJuiceBarTutorialSequence), 9, 0, 0, true, true)]
+	[InlineData(typeof(UnlockJuiceBarTutorialSequence), 9, 0, 1, false, false)]
+	[InlineData(typeof(JuiceBarTutorialSequence), 9, 0, 0, true, false)]
+	[InlineData(typeof(JuiceBarTutorialSequence), 9, 0, 1, false, true)]
+	[InlineData(typeof(SportAgencyTutorialSequence), 5, 0, 0, true, false)]
+	[InlineData(typeof(SportAgencyTutorialSequence), 5, 1, 0, true, true)]
+	[InlineData(typeof(SportClubTutorialSequence), 12, 2, 0, true, false)]
+	[InlineData(typeof(UnlockSportClubTutorialSequence), 6, 0, 0, true, false)]
+	[InlineData(typeof(UnlockSportClubTutorialSequence), 12, 1, 0, false, false)]
+	public void LevelsAndFeatureStatesDecideInitAndNeed(Type type, int level, int club, int cafe, bool init, bool needed)
+	{
+		using var server = GameServer.Start(GameRun.FreePort());
+		var view = Start(server, level, $"{{\"type\":\"SportClub\",\"expandLevel\":{club}}},{{\"type\":\"JuiceCafe\",\"expandLevel\":{cafe}}}");
+		var sequence = (TutorialSequence)new GameObject(type.Name).AddComponent(type);
+		view.Binder.injector.Inject(sequence);
+
+		Assert.Equal(init, sequence.Init());
+		Assert.Equal(needed, sequence.IsNeeded);
+	}
+
+	class NoRooms : IRoomManager
+	{
+		public event Action<RoomType> OnRoomUnlockComplete { add { } remove { } }
+		public Room Get(RoomType type) => null;
+		public T Get<T>() where T : Room => null;
+		public string GetRoomNameOfType(RoomType type) => null;
+		public bool TryTransitTo(RoomType type) => false;
+	}
+
+	[Theory]
+	[InlineData(typeof(EquipTutorialSequence))]
+	[InlineData(typeof(DecorTutorialSequence))]
+	[InlineData(typeof(ThirdLevelExercisesTutorialSequence))]
+	[InlineData(typeof(FourthLevelExercisesTutorialSequence))]
+	[InlineData(typeof(SportAgencyTutorialSequence))]
+	[InlineData(typeof(SportClubTutorialSequence))]
+	[InlineData(typeof(UnlockSportClubTutorialSequence))]
+	public void WithoutItsRoomASequenceRefusesInit(Type type)
+	{
+		var sequence = (TutorialSequence)new GameObject(type.Name).AddComponent(type);
+		type.GetProperty("RoomManager").SetValue(sequence, new NoRooms());
+
+		Assert.False(sequence.Init());
 	}
 }

@@ -46,7 +46,7 @@ namespace GalraLio
 
         public static void LogWarningFormat(string format, params object[] args)
         {
-            Logger.LogFormat(format, args);
+            Logger.LogWarning(string.Format(format, args));
         }
 
 

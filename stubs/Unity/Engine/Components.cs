@@ -25,6 +25,12 @@ namespace UnityEngine
 		public void Clear() => values.Clear();
 		public void SetTexture(string name, Texture value) => values[name] = value;
 		public Texture GetTexture(string name) => values.TryGetValue(name, out var v) ? v as Texture : null;
+		internal MaterialPropertyBlock Copy()
+		{
+			var copy = new MaterialPropertyBlock();
+			foreach (var pair in values) copy.values[pair.Key] = pair.Value;
+			return copy;
+		}
 	}
 
 	public sealed class Mesh : Object { }
@@ -39,8 +45,9 @@ namespace UnityEngine
 			get => sharedMaterial = sharedMaterial == null || sharedMaterial.name.EndsWith(" (Instance)") ? sharedMaterial : new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
 			set => sharedMaterial = value;
 		}
+		/// <summary>A copy of the block last set (the renderer keeps the values, not the block).</summary>
 		public MaterialPropertyBlock propertyBlock { get; private set; }
-		public void SetPropertyBlock(MaterialPropertyBlock properties) => propertyBlock = properties;
+		public void SetPropertyBlock(MaterialPropertyBlock properties) => propertyBlock = properties.Copy();
 	}
 
 	public sealed class SkinnedMeshRenderer : Renderer

@@ -40,7 +40,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Technical {
     public class TransferToClubCommand : TransferToRoomCommand {
         protected override string RoomName {
             get {
-                return "Club";
+                return RoomType.SportClub.ToString();
             }
         }
     }
