@@ -22,7 +22,8 @@ public class AdsAnalyticsPlatformTests
 	[Fact]
 	public void RewardedVideoPaysItsCallbackOnTheLoopThread()
 	{
-		var ads = GameRun.Start(StoppedServer()).Binder.GetInstance<LogicAdvertisements>();
+		var ads = GameRun.Start(StoppedServer(), RuntimePlatform.Android).Binder.GetInstance<LogicAdvertisements>();
+		Assert.True(GameRun.Logged("Appodeal: initialized with key 'APPODEAL_APP_KEY'"));
 		var loop = Thread.CurrentThread;
 		bool? watched = null;
 		Thread paidOn = null;

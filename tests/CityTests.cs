@@ -22,6 +22,7 @@ using GalraLio.MyGym.Logic.Shop.Items;
 using GalraLio.MyGym.Logic.SportAgency.Facade;
 using GalraLio.MyGym.Logic.Storables;
 using GalraLio.MyGym.Logic.Tutorial;
+using GalraLio.MyGym.Logic.Scenarios.Tutorial;
 using GalraLio.MyGym.Presentation.Openers;
 using GalraLio.MyGym.View.CameraHelpers;
 using GalraLio.MyGym.View.UI;
@@ -46,6 +47,9 @@ public class CityTests : IDisposable
 	{
 		view = GameRun.Start(server.Url);
 		Get<Game>().Mode = mode;
+		// Unless a tutorial should run, the save loads as a player's who finished them all.
+		if (!tutorialRunning) Get<SwitchGameState>().AddListener(state => ((IPersistent<TutorialSaveModel>)Get<LogicTutorial>())
+			.Deserialize(new TutorialSaveModel { Finished = Get<ITutorialsProvider>().GetTutorialSequences().Select(s => s.Id).ToList() }));
 		var tutorial = Get<LogicTutorial>();
 		Assert.True(GameRun.RunUntil(() => Get<Game>().HasStarted && tutorial.IsAnyTutorialRunning == tutorialRunning
 			&& GameRun.Logged("Splash hidden.")), string.Join("\n", GameRun.Log));
@@ -232,7 +236,7 @@ public class CityTests : IDisposable
 		equipment[1] = new Equipment { id = 1, estateTypeId = 1, roomType = RoomType.SportClub, state = EquipmentState.Locked };
 		equipment[2] = new Equipment { id = 2, estateTypeId = estateType, roomType = RoomType.FitnessRoom, state = EquipmentState.Locked };
 		equipment[3] = new Equipment { id = 3, estateTypeId = estateType, roomType = RoomType.FitnessRoom, state = EquipmentState.Working };
-		GameObject.Find("FitnessRoom/Equipment1").transform.position = new Vector3(4, 0, 6);
+		GameObject.Find("Equipment1").transform.position = new Vector3(4, 0, 6);
 		GameRun.Execute<CenterCameraOnSportEquip, EstateShopItem>(view, new EstateShopItem { Id = estateType });
 		Assert.Equal(moves, GameRun.RunUntil(() => (CameraController.instance.LookAtPoint - new Vector3(4, 0, 6)).magnitude < 0.01f, 3));
 	}

@@ -1,7 +1,10 @@
-// Issue 7: the juice bar add-on.
+// Issue 7: the juice bar add-on installs at start and its shop works (job 5).
+using System.Collections.Generic;
 using System.Linq;
+using GalraLio.MyGym.Core.Strange.Signals;
+using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Data.Room;
-using GalraLio.MyGym.Logic.Core;
+using GalraLio.MyGym.Logic.Currencies;
 using GalraLio.MyGym.Logic.Rooms.Facade;
 using GalraLio.MyGym.Logic.Rooms.Types;
 using GalraLio.MyGym.Logic.Shop.Facade;
@@ -9,34 +12,65 @@ using GalraLio.MyGym.Logic.Shop.Items;
 using GalraLio.MyGym.Modules.JuiceBar.Shopping;
 using GalraLio.MyGym.Modules.JuiceBar.UI.Windows;
 using GalraLio.MyGym.Modules.Xmas;
-using GalraLio.MyGym.Core.Strange.Signals;
+using GalraLio.MyGym.View.UI;
 using GalraLio.MyGym.View.UI.WindowTypes;
-using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class JuiceBarTests
 {
-	readonly ITestOutputHelper output;
-	public JuiceBarTests(ITestOutputHelper output) { this.output = output; }
-
 	[Fact]
-	public void Scratch()
+	public void AddonBuildsTheJuiceCafeFillsItsShopAndShowsItsWindow()
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
 		var view = GameRun.Start(server.Url);
 		Assert.True(GameRun.RunUntil(() => GameRun.Logged("Splash hidden.")));
-		var b = view.Binder;
-		var cfg = b.GetInstance<JuiceBarConfig>();
-		output.WriteLine("floors: " + string.Join(",", cfg.FloorsShop?.Select(f => f == null ? "null" : f.Id + ":" + f.LevelRequirement + ":" + f.PriceConfig?.Price?.Type + f.PriceConfig?.Price?.Amount) ?? new string[0]));
-		var room = b.GetInstance<IRoomManager>().Get(RoomType.JuiceCafe);
-		output.WriteLine("room: " + room?.GetType() + " blocks " + room?.Blocks.Count + " " + string.Join(";", room?.Blocks.Select(x => x.ToString()) ?? new string[0]));
-		var shop = b.GetInstance<ShoppingProvider>().Get<JuiceBarShop>();
-		output.WriteLine("shop: " + shop + " items " + shop?.GetItems<ShopItem>().Count() + " sell " + shop?.SellCoefficient);
-		b.GetInstance<WindowRequestSignal>().Dispatch(new JuiceBarShopWindowType());
-		GameRun.RunUntil(() => false, 0.3f);
-		var w = GalraLio.MyGym.View.UI.GUIRoot.instance.windows.GetComponentInChildren<JuiceBarShopWindow>(true);
-		output.WriteLine("window shown " + w?.IsShown + " title " + w?.ViewModel.TitleText + " cust " + w?.ViewModel.IsCustomizeAvailable + " shop " + w?.ViewModel.ShownShop);
-		foreach (var l in GameRun.Log.Where(l => l.Contains("rror") || l.Contains("xception"))) output.WriteLine(l);
+
+		var room = Assert.IsType<JuiceCafeRoom>(view.Binder.GetInstance<IRoomManager>().Get(RoomType.JuiceCafe));
+		Assert.Equal("0,0 4x4 0,1 4x4 1,0 4x4 1,1 4x4", string.Join(" ", room.Blocks.Select(b => $"{b.Position.x},{b.Position.y} {b.Size.x}x{b.Size.y}")));
+
+		// The shipped JuiceBar_FloorShop: floor 101 inherits level and price from the default shop.
+		var shop = view.Binder.GetInstance<ShoppingProvider>().Get<JuiceBarShop>();
+		Assert.Equal(0.5f, shop.SellCoefficient);
+		Assert.Equal(new[] { "101 L1 100 Coins", "201 L9 300 Coins" },
+			shop.GetItems<FloorShopItem>().Select(item => $"{item.Id} L{item.LevelRequirement} {item.Price}"));
+
+		view.Binder.GetInstance<WindowRequestSignal>().Dispatch(new JuiceBarShopWindowType());
+		var window = GUIRoot.instance.windows.GetComponentInChildren<JuiceBarShopWindow>(true);
+		Assert.True(window.IsShown);
+		Assert.Same(shop, window.ViewModel.ShownShop);
+		Assert.Equal(Loc.Get("shopJuiceBar"), window.ViewModel.TitleText);
+		Assert.Empty(window.ViewModel.Categories);
+		Assert.True(window.ViewModel.IsCustomizeAvailable);
+		Assert.Equal(RoomType.JuiceCafe, window.ViewModel.CustomizedRoom);
+	}
+
+	/// <summary>The config as the remote configuration fills it from its key.</summary>
+	static JuiceBarConfig Configure(string json)
+	{
+		var config = new JuiceBarConfig { CurrencyFactory = new CurrencyFactory(), DataTables = DataTables.instance };
+		var configuration = new RemoteConfiguration();
+		configuration.RegisterObjectToConfigure(config);
+		configuration.Apply(new Dictionary<string, string> { { "JuiceBar_FloorShop", json } });
+		return config;
+	}
+
+	[Fact]
+	public void InheritingFloorsAreTakenFromTheDefaultShopWithTheirPrices()
+	{
+		var config = Configure("[{\"id\":102,\"inheritFromDefaultShop\":true,\"levelRequirement\":1},{\"id\":301,\"levelRequirement\":2,\"price\":{\"currency\":\"Bucks\",\"amount\":7}}]");
+
+		Assert.Same(DataTables.instance.FloorShop.Single(floor => floor.Id == 102), config.FloorsShop[0]);
+		Assert.Equal("6 5 Bucks", config.FloorsShop[0].LevelRequirement + " " + config.FloorsShop[0].PriceConfig.Price);
+		Assert.Equal("7 Bucks", config.FloorsShop[1].PriceConfig.Price.ToString());
+	}
+
+	[Fact]
+	public void PriceInAnUnknownCurrencyFallsBackToCoinsWithTheErrorLogged()
+	{
+		lock (GameRun.Log) GameRun.Log.Clear();
+		var config = Configure("[{\"id\":301,\"price\":{\"currency\":\"Gems\",\"amount\":40}}]");
+
+		Assert.Equal("40 Coins", config.FloorsShop[0].PriceConfig.Price.ToString());
+		lock (GameRun.Log) Assert.Contains("Gems", Assert.Single(GameRun.Log));
 	}
 }

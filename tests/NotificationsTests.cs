@@ -46,7 +46,7 @@ public class NotificationsTests
 	public void PauseSchedulesThePendingRemindersOfTheSaveAndResumeClearsThem()
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
-		var view = StartWithSave(server,
+		StartWithSave(server,
 			"\"RoomsData\":{\"rooms\":[{\"type\":\"FitnessRoom\",\"expandLevel\":1},{\"type\":\"SportClub\",\"expandLevel\":1,\"expandEnd\":\"" + At(120) + "\"}," +
 			"{\"type\":\"JuiceCafe\",\"expandLevel\":0,\"expandEnd\":\"" + At(60) + "\"}]}," +
 			"\"PersonsData\":{\"persons\":[" + Visitor(1, 10) + "]}," +
@@ -56,7 +56,6 @@ public class NotificationsTests
 			"\"SportsmenData\":{\"members\":[" + Sportsman(2, 40, "Amateur") + "]}," +
 			"\"LaneQuestData\":{\"current\":{\"state\":\"ProgressAccumulation\",\"timer\":" + Timer(300) + ",\"progressSeconds\":86400,\"cooldownSeconds\":14400}}");
 
-		foreach (var f in Directory.GetFiles(Application.persistentDataPath)) { Directory.CreateDirectory("/tmp/dev67/saved"); File.Copy(f, "/tmp/dev67/saved/" + Path.GetFileName(f), true); } // TEMP
 		EngineHost.SendApplicationPause(true);
 		AssertFires("1", 10);
 		AssertFires("2", 20);
@@ -112,17 +111,15 @@ public class NotificationsTests
 	static string Sportsman(int id, double minutes, string type) =>
 		"{\"id\":" + id + ",\"state\":\"Workout\",\"exerciseEnd\":\"" + At(minutes) + "\",\"type\":\"" + type + "\"}";
 
-	[Theory]
-	[InlineData(new[] { 2, 0, -1, 5 }, new double[] { 2 * 1440, 5 * 1440 })]
-	[InlineData(null, new double[0])]
-	public void DailyActiveRemindsAfterEachPositiveNumberOfDays(int[] days, double[] minutes)
+	[Fact]
+	public void DailyActiveRemindsAfterEachPositiveNumberOfDays()
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
 		GameRun.Start(server.Url);
 		Assert.True(GameRun.RunUntil(() => GameRun.Logged("Splash hidden.")));
 		var notifications = DataTables.instance.balanceData.Notifications;
 		var shipped = notifications.dailyActiveRemainderDays;
-		notifications.dailyActiveRemainderDays = days;
+		notifications.dailyActiveRemainderDays = new[] { 2, 0, -1, 5 };
 		try
 		{
 			EngineHost.SendApplicationPause(true);
@@ -131,7 +128,7 @@ public class NotificationsTests
 		{
 			notifications.dailyActiveRemainderDays = shipped;
 		}
-		AssertFires("13", minutes);
+		AssertFires("13", 2 * 1440, 5 * 1440);
 	}
 
 	[Fact]

@@ -15,8 +15,6 @@ using GalraLio.MyGym.Logic.Core.Saves.Parsers;
 using GalraLio.MyGym.Logic.Core.Structures;
 using GalraLio.MyGym.Logic.Facades;
 using Newtonsoft.Json.Linq;
-using strange.extensions.command.api;
-using strange.extensions.signal.impl;
 using UnityEngine;
 using Xunit;
 
@@ -102,9 +100,7 @@ public class SaveTests
 		EngineHost.SetPaths(null, data + "-cache");
 		var cache = Application.temporaryCachePath;
 
-		// The missing debug menu's call: the command through the context's command binder with its payload.
-		view.Binder.GetInstance<ICommandBinder>().Bind<Signal<bool>>().To<ResetAccountCommand>();
-		view.Binder.GetInstance<Signal<bool>>().Dispatch(deleteFromServer);
+		GameRun.Execute<ResetAccountCommand, bool>(view, deleteFromServer);
 
 		Assert.True(GameRun.RunUntil(() => EngineHost.QuitRequested));
 		Assert.False(Directory.Exists(data));

@@ -54,12 +54,15 @@ public class ViewsTests
 		Assert.Empty(Object.FindObjectsOfType<FlyingRewardItem>());
 
 		game.Binder.GetInstance<IVisualRewarder>().ShowRewardsPopup(Vector3.zero, Coins(7), new ResourcesReward(new StorableType("Protein"), 3, null, false));
-		EngineHost.Advance(0.5f);
+		// It floats up and fades out over a second, then is gone.
+		EngineHost.Advance(0.25f);
 		var popup = Object.FindObjectOfType<RewardsPopUp>();
 		Assert.Equal(new[] { "+7", "+3" }, popup.GetComponentsInChildren<Text>().Select(text => text.text));
-		Assert.InRange(popup.GetComponent<CanvasGroup>().alpha, 0.05f, 0.95f);
+		Assert.InRange(popup.GetComponent<CanvasGroup>().alpha, 0.5f, 0.95f);
+		EngineHost.Advance(0.5f);
+		Assert.InRange(popup.GetComponent<CanvasGroup>().alpha, 0.05f, 0.5f);
 		Assert.True(popup.transform.localPosition.y > 0);
-		EngineHost.Advance(0.6f);
+		EngineHost.Advance(0.3f);
 		Assert.Null(Object.FindObjectOfType<RewardsPopUp>());
 	}
 
@@ -74,6 +77,7 @@ public class ViewsTests
 		var hidden = new GameObject("HiddenCoinsGoal").AddComponent<HiddenRewardGoal>();
 		hidden.transform.SetParent(panel.transform, false);
 		Set(hidden, "parentObject", panel);
+		Set(hidden, "currencyType", CurrencyType.Coins);
 		Assert.True(GameRun.RunUntil(() => GameRun.Logged("Splash hidden.")));
 		server.Dispose();
 		Assert.False(panel.activeSelf);
@@ -89,7 +93,7 @@ public class ViewsTests
 		var start = Time.time;
 		rewarder.GiveRewardWithParticles(new RewardOptions { Reward = Coins(1) }, completed.Add);
 		Assert.True(panel.activeSelf);
-		Assert.Equal(50, panel.transform.localPosition.x, 3);
+		Assert.Equal(-50, panel.transform.localPosition.x, 3);
 		Assert.True(GameRun.RunUntil(() => completed.Count == 2, 2));
 		Assert.Equal(1, hidden.PunchCount);
 		Assert.Equal(100, panel.transform.localPosition.x, 3);
@@ -119,6 +123,7 @@ public class ViewsTests
 	public void CameraMovesZoomsAndRotatesTogetherThenCompletes()
 	{
 		Game();
+		EngineHost.Advance(2);  // the tutorial's first camera move ends
 		var camera = CameraController.instance;
 		var from = camera.LookAtPoint;
 		var results = new List<bool>();

@@ -30,7 +30,7 @@ namespace GalraLio.MyGym.Logic.Facades
 
         public bool IsRewardedVideoAvailable(string placement, bool logWarning = true)
         {
-            var available = Network.IsRewardedVideoAvailable(placement);
+            var available = !isShowing && Network.IsRewardedVideoAvailable(placement);
             if (!available && logWarning)
                 Debug.LogWarning(string.Format("No rewarded video to show for placement {0}", placement));
             return available;
