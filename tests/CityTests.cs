@@ -12,7 +12,12 @@ using GalraLio.MyGym.Core.Strange.Signals;
 using GalraLio.MyGym.Data.Person;
 using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.MyGym.Logic.Currencies;
+using GalraLio.MyGym.Core.Timer;
 using GalraLio.MyGym.Logic.Estate;
+using GalraLio.MyGym.Logic.JuiceBar;
+using GalraLio.MyGym.Logic.JuiceBar.Facade;
+using GalraLio.MyGym.Logic.Quests;
+using GalraLio.MyGym.Logic.Quests.Facade;
 using GalraLio.MyGym.Logic.Estate.Facade;
 using GalraLio.MyGym.Logic.Persons;
 using GalraLio.MyGym.Logic.PlayerProfile;
@@ -91,16 +96,23 @@ public class CityTests : IDisposable
 	}
 
 	[Fact]
-	public void GymIconsAreGroupedLargestGroupFirst()
+	public void JuiceBarIconsAreGroupedLargestGroupFirst()
 	{
 		Start();
-		Get<IPersonManager>().persons[1] = new PersonVisitor { id = 1, state = PersonState.Idle };
-		var equipment = Get<IEquipmentManager>().Equipments;
-		equipment[1] = new Equipment { id = 1, roomType = RoomType.FitnessRoom, isBroken = true };
-		equipment[2] = new Equipment { id = 2, roomType = RoomType.FitnessRoom, isBroken = true };
-		Refresh(Sign(GameZone.Gym));
-		var icons = ((UnlockedZone)Sign(GameZone.Gym).Template).InfoIcons.Select(icon => icon.Sprite);
-		Assert.Equal(new[] { Icons.BrokenEquipment, Icons.BrokenEquipment, Icons.NewClient }, icons);
+		Profile(9);
+		Get<IRoomManager>().Get(RoomType.JuiceCafe).Data.expandLevel = 1;
+		Get<IPersonManager>().persons[1] = new PersonJuicer { id = 1, state = PersonState.Workout, exerciseEndTime = DateTime.UtcNow.AddHours(1) };
+		Get<IPersonManager>().persons[2] = new PersonJuicer { id = 2, state = PersonState.Workout, exerciseEndTime = DateTime.UtcNow.AddHours(1) };
+		Get<LogicQuests>().juiceQuests.Quests.Add(new Quest { PersonId = 2, Completed = true });
+		var juiceBar = Get<LogicJuiceBar>();
+		juiceBar.FruitTrees[1] = new FruitTree { Definition = new FruitTreeDefinition { type = new StorableType("Apple"), cap = 1, growSeconds = 1 } };
+		foreach (var juice in new[] { "OrangeJuice", "OrangeJuice" })
+			juiceBar.Orders.Add(new JuiceOrder { Juice = new StorableType(juice), Time = new TimerFloat(0) });
+		var sign = Sign(GameZone.JuiceBar);
+		Refresh(sign);
+		var icons = ((UnlockedZone)sign.Template).InfoIcons.Select(icon => icon.Sprite).ToList();
+		Assert.Equal(new[] { "Storables/OrangeJuice", "Storables/OrangeJuice", "GlobalView/NewClient", "GlobalView/CoinsRewardAvailable", "Storables/Apple" },
+			icons.Select(icon => icon?.name));
 	}
 
 	[Theory]
