@@ -2,43 +2,43 @@
 // (the Player's scene, the real context).
 using System;
 using System.Linq;
+using System.Reflection;
 using GalraLio.MyGym.Core.Strange;
 using GalraLio.MyGym.Core.Strange.Commands.Shop;
 using GalraLio.MyGym.Core.Strange.Commands.Technical;
+using GalraLio.MyGym.Core.Strange.Signals;
+using GalraLio.MyGym.Core.Timer;
 using GalraLio.MyGym.Data;
+using GalraLio.MyGym.Data.Person;
 using GalraLio.MyGym.Data.Room;
 using GalraLio.MyGym.Logic.Core;
-using GalraLio.MyGym.Core.Strange.Signals;
-using GalraLio.MyGym.Data.Person;
-using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.MyGym.Logic.Currencies;
-using GalraLio.MyGym.Core.Timer;
 using GalraLio.MyGym.Logic.Estate;
+using GalraLio.MyGym.Logic.Estate.Facade;
 using GalraLio.MyGym.Logic.JuiceBar;
 using GalraLio.MyGym.Logic.JuiceBar.Facade;
-using GalraLio.MyGym.Logic.Quests;
-using GalraLio.MyGym.Logic.Quests.Facade;
-using GalraLio.MyGym.Logic.Estate.Facade;
 using GalraLio.MyGym.Logic.Persons;
 using GalraLio.MyGym.Logic.PlayerProfile;
+using GalraLio.MyGym.Logic.Quests;
+using GalraLio.MyGym.Logic.Quests.Facade;
 using GalraLio.MyGym.Logic.Rooms.Facade;
+using GalraLio.MyGym.Logic.Scenarios.Tutorial;
+using GalraLio.MyGym.Logic.Serialization;
 using GalraLio.MyGym.Logic.Shop.Facade;
 using GalraLio.MyGym.Logic.Shop.Items;
 using GalraLio.MyGym.Logic.SportAgency.Facade;
 using GalraLio.MyGym.Logic.Storables;
 using GalraLio.MyGym.Logic.Tutorial;
-using GalraLio.MyGym.Logic.Scenarios.Tutorial;
 using GalraLio.MyGym.Presentation.Openers;
 using GalraLio.MyGym.View.CameraHelpers;
 using GalraLio.MyGym.View.UI;
 using GalraLio.MyGym.View.UI.GlobalView;
 using GalraLio.MyGym.View.UI.GlobalView.Zones;
+using GalraLio.MyGym.View.UI.WindowTypes;
 using GalraLio.MyGym.View.UI.Windows;
 using GalraLio.MyGym.View.UI.Windows.General;
-using GalraLio.MyGym.View.UI.WindowTypes;
 using UnityEngine;
 using Xunit;
-using Icons = GalraLio.MyGym.View.UI.Icons.GlobalView;
 
 public class CityTests : IDisposable
 {
@@ -50,7 +50,7 @@ public class CityTests : IDisposable
 	/// <summary>Starts the game; returns once it started and the first session's tutorial ended.</summary>
 	void Start(GameMode mode = GameMode.Main, bool tutorialRunning = false)
 	{
-		view = GameRun.Start(server.Url);
+		view = view ?? GameRun.Start(server.Url);
 		Get<Game>().Mode = mode;
 		// Unless a tutorial should run, the save loads as a player's who finished them all.
 		if (!tutorialRunning) Get<SwitchGameState>().AddListener(state => ((IPersistent<TutorialSaveModel>)Get<LogicTutorial>())
@@ -70,7 +70,8 @@ public class CityTests : IDisposable
 
 	static FeatureWindow Window<T>() where T : WindowType, new() => (FeatureWindow)GUIRoot.instance.windows.Get(new T());
 
-	static void Refresh(ZoneSignViewModel sign) => GameRun.RunUntil(() => false, 1.2f);
+	/// <summary>Runs past the signs' next refresh.</summary>
+	static void Refresh() => GameRun.RunUntil(() => false, 1.2f);
 
 	[Fact]
 	public void StorageSignShowsItsProvidersTemplateAndOpensTheStorage()
@@ -86,7 +87,7 @@ public class CityTests : IDisposable
 		var changed = 0;
 		sign.PropertyChanged += (sender, args) => changed++;
 		Get<IStorage>().Add(new StorableType("Protein"), 50, false);
-		Refresh(sign);
+		Refresh();
 		var template = (StorageZone)sign.Template;
 		Assert.True(changed > 0 && template.IsFull && template.IsUpgradeAvailable);
 		Assert.Equal("50/50", template.Text);
@@ -109,7 +110,7 @@ public class CityTests : IDisposable
 		foreach (var juice in new[] { "OrangeJuice", "OrangeJuice" })
 			juiceBar.Orders.Add(new JuiceOrder { Juice = new StorableType(juice), Time = new TimerFloat(0) });
 		var sign = Sign(GameZone.JuiceBar);
-		Refresh(sign);
+		Refresh();
 		var icons = ((UnlockedZone)sign.Template).InfoIcons.Select(icon => icon.Sprite).ToList();
 		Assert.Equal(new[] { "Storables/OrangeJuice", "Storables/OrangeJuice", "GlobalView/NewClient", "GlobalView/CoinsRewardAvailable", "Storables/Apple" },
 			icons.Select(icon => icon?.name));
@@ -128,7 +129,7 @@ public class CityTests : IDisposable
 		room.expandLevel = expandLevel;
 		room.expandEndTime = secondsLeft > 0 ? DateTime.UtcNow.AddSeconds(secondsLeft) : (DateTime?)null;
 		var sign = Sign(GameZone.SportClub);
-		Refresh(sign);
+		Refresh();
 		Assert.IsType(template, sign.Template);
 		if (sign.Template is UnlockingZone unlocking)
 		{
@@ -154,13 +155,20 @@ public class CityTests : IDisposable
 		if (building == "SportAgency") Assert.Equal(Loc.Get("sportAgencyUnlockMsg"), shown.Description);
 	}
 
-	[Fact]
-	public void OpenersStayShutOutsideMainModeUnlessAllowedInDemo()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void OpenersInDemoModeOpenOnlyWhenAllowed(bool allowed)
 	{
+		view = GameRun.Start(server.Url);
+		var opener = GameObject.Find("Stadium").GetComponent<ComingSoonOpener>();
+		typeof(FeatureOpener).GetField("activeInDemoMode", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(opener, allowed);
 		Start(GameMode.Demo);
-		EngineHost.Click(GameObject.Find("Mailbox"));
-		GameObject.Find("Mailbox").GetComponent<NewsOpener>().TryClick();
-		Assert.False(Window<NewsWindowType>().IsShown);
+		EngineHost.Click(opener.gameObject);
+		Assert.Equal(allowed, Window<StadiumLocked>().IsShown);
+		Window<StadiumLocked>().Close();
+		opener.TryClick();
+		Assert.Equal(allowed, Window<StadiumLocked>().IsShown);
 	}
 
 	[Fact]
@@ -175,19 +183,26 @@ public class CityTests : IDisposable
 	public void SportAgencyOpenerFollowsItsFeatureState()
 	{
 		Start();
-		Get<IRoomManager>().Get(RoomType.SportClub).Data.expandLevel = 1;
+		Profile(4);
+		var club = Get<IRoomManager>().Get(RoomType.SportClub).Data;
+		club.expandLevel = 1;
 		var agency = GameObject.Find("SportAgency");
 		EngineHost.Click(agency);
 		Assert.Equal(Loc.Get("sportAgencyUnlockLVL", 5), Window<SportAgencyLocked>().Description);
 
+		// At the agency's level, the club's finished unlock completes when the player goes there.
 		Profile(5);
-		Get<LevelUpSignal>().Dispatch(5);
-		Assert.True(GameObject.Find("SingleActionIcon [SportAgency]").activeSelf);
+		club.expandLevel = 0;
+		club.expandEndTime = DateTime.UtcNow;
+		var icon = agency.GetComponent<SportAgencyOpener>().overheadIcon.instance.gameObject;
+		Assert.False(icon.activeSelf);
+		EngineHost.Click(Sign(GameZone.SportClub).gameObject);
+		Assert.True(icon.activeSelf);
 		Get<LogicSportAgency>().isClubInEditMode = true;
-		EngineHost.Click(agency);
+		EngineHost.Click(icon);
 		Assert.False(Window<SportAgencyWindowType>().IsShown);
 		Get<LogicSportAgency>().isClubInEditMode = false;
-		EngineHost.Click(agency);
+		EngineHost.Click(icon);
 		Assert.True(Window<SportAgencyWindowType>().IsShown);
 	}
 
@@ -222,7 +237,12 @@ public class CityTests : IDisposable
 		var model = Protein();
 		GameRun.Execute<TryToBuySportResourceCommand, SportResourcesShopItemViewModel>(view, model);
 		Assert.Equal(0, model.InStorage);
-		Assert.Equal(!tutorialRunning, GUIRoot.instance.confirmWnd.IsShown && GUIRoot.instance.confirmWnd.Header == Loc.Get("storageHeader"));
+		// During the tutorial its own dialog is up: a warning would wait in the queue.
+		var dialog = GUIRoot.instance.confirmWnd;
+		Assert.Equal(!tutorialRunning, dialog.Header == Loc.Get("storageHeader") || dialog.QueuedCount > 0);
+		if (tutorialRunning) return;
+		EngineHost.Click(GameObject.Find("btnOk"));
+		Assert.True(Window<StorageWindowType>().IsShown);
 	}
 
 	[Theory]

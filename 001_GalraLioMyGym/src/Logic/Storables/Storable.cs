@@ -73,11 +73,11 @@ namespace GalraLio.MyGym.Logic.Storables
 		}
 
 		/// <summary>
-		/// The icon at Resources/Icons/Storables/&lt;name&gt;.
+		/// The icon at Resources/Icons/Storables/&lt;name&gt;, blank (one per kind) when not shipped.
 		/// </summary>
 		public static Sprite GetIcon(StorableType type)
 		{
-			return Resources.Load<Sprite>("Icons/Storables/" + type.Name);
+			return View.UI.Icons.IconSprites.Get("Storables/" + type.Name);
 		}
 	}
 
