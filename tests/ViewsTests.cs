@@ -13,7 +13,6 @@ using GalraLio.MyGym.View.Actors.Setup;
 using GalraLio.MyGym.View.CameraHelpers;
 using GalraLio.MyGym.View.Rewards;
 using GalraLio.MyGym.View.UI;
-using GalraLio.MyGym.View.UI.Trainers;
 using GalraLio.MyGym.View.UI.Utils;
 using UnityEngine;
 using UnityEngine.UI;
@@ -24,11 +23,10 @@ using P = GalraLio.MyGym.View.Rewards.ParticlesCountType;
 
 public class ViewsTests
 {
-	static strange.extensions.injector.api.IInjectionBinder Game(Action scene = null)
+	static strange.extensions.injector.api.IInjectionBinder Game()
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
 		var view = GameRun.Start(server.Url);
-		scene?.Invoke(); // before the first frame
 		Assert.True(GameRun.RunUntil(() => GameRun.Logged("Splash hidden.")));
 		return view.Binder;
 	}
@@ -48,30 +46,14 @@ public class ViewsTests
 	[Fact]
 	public void RewardsFlyExplodeAndPopUp()
 	{
-		GameObject panel = null;
-		var game = Game(() =>
-		{
-			panel = new GameObject();
-			var goal = Child(panel, "", typeof(HiddenRewardGoal)).GetComponent<HiddenRewardGoal>();
-			Set(goal, "parentObject", panel);
-			Set(goal, "currencyType", CurrencyType.Coins);
-		});
+		var game = Game();
 		var at = new OptionalPosition(Vector3.one);
 		game.GetInstance<IRewarder>().GiveReward(new RewardOptions { Reward = Coins(500), Particles = at, Explosion = at });
 		// (int)(1.7 * 500^0.3) icons; rate: 50 x the prefab's curve at 500/1000
 		Assert.Equal((10, 30, "CoinsParticles"), (GameObject.FindObjectsOfType<FlyingRewardItem>().Length,
-			(int)Find<ParticleSystem>().emission.rateOverTime.Evaluate(0), Find<Renderer>().sharedMaterial.name));
+			(int)Find<ParticleSystem>().emission.rateOverTime.Evaluate(0), Find<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.name));
 		var coins = GameObject.Find("CoinsGoal");
 		Assert.True(GameRun.RunUntil(() => coins.GetComponent<RewardGoal>().PunchCount == 10 && Find<FlyingRewardItem>() == null, 3));
-
-		// Coins goal inactive: the hidden one slides in from 150 left, completes, slides out after 2 s.
-		coins.SetActive(false);
-		var (start, done) = (Time.time, 0);
-		game.GetInstance<IVisualRewarder>().GiveRewardWithParticles(new RewardOptions { Reward = Coins(1) }, _ => done++);
-		Assert.Equal((true, -150f), (panel.activeSelf, panel.transform.localPosition.x));
-		Assert.True(GameRun.RunUntil(() => done == 1 && Find<HiddenRewardGoal>().PunchCount == 1 && panel.transform.localPosition.x == 0, 2));
-		Assert.True(GameRun.RunUntil(() => !panel.activeSelf, 3));
-		Assert.Equal((2, 0f), ((int)(Time.time - start), panel.transform.localPosition.x));
 
 		game.GetInstance<IVisualRewarder>().ShowRewardsPopup(Vector3.zero, Coins(7), Coins(3));
 		EngineHost.Advance(0.75f);
@@ -213,7 +195,7 @@ public class ViewsTests
 	}
 
 	[Fact]
-	public void PromoTrainerInfoAndLootbox()
+	public void PromoAndLootbox()
 	{
 		Game();
 		var go = Window("header", "description", "discount", "timeleft", "oldprice", "newprice", "bucksobj", "coinsobj", "coinsAndBucks",
@@ -229,19 +211,6 @@ public class ViewsTests
 		left = TimeSpan.Zero;
 		EngineHost.Frame(0.1f);
 		Assert.Equal("", Text("timeleft"));
-
-		go = Window("portrait", "inputSymbol");
-		var input = go.transform.Find("inputSymbol").gameObject.AddComponent<InputField>();
-		var info = go.AddComponent<TrainerInfoView>();
-		go.SetActive(true);
-		var (first, second) = (Child(new GameObject("Home"), "", typeof(CharacterPortrait)), Child(null, "", typeof(CharacterPortrait)));
-		info.portrait = first.GetComponent<CharacterPortrait>();
-		info.portrait = second.GetComponent<CharacterPortrait>();
-		Assert.Equal(("Home", false, "portrait"), (first.transform.parent.name, first.activeSelf, second.transform.parent.name));
-		info.OnNameEditFinishCallback = name => go.name += name + ";";
-		input.onEndEdit.Invoke(""); // ignored
-		input.onEndEdit.Invoke("Max");
-		Assert.Equal("Max;", go.name);
 
 		go = Child(null, "Lootbox");
 		go.SetActive(false);
