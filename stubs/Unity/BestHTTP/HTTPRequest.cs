@@ -22,7 +22,6 @@ namespace BestHTTP
 	{
 		public int StatusCode { get; internal set; }
 		public string Message { get; internal set; }
-		public bool IsSuccess => StatusCode >= 200 && StatusCode < 300;
 		public byte[] Data { get; internal set; }
 		public string DataAsText => Data == null ? null : System.Text.Encoding.UTF8.GetString(Data);
 	}

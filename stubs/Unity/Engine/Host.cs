@@ -3,7 +3,7 @@
 // Host surface (UnityEngine.EngineHost, all static):
 //   Reset()                              empty the scene (OnDisable/OnDestroy sent), zero Time, new loop context; the caller's
 //                                        thread becomes the loop thread. Host settings and registered resources are kept
-//   Frame(dt) / Frames(n, dt)            run one / n frames of dt seconds (Start, Update, coroutines, posted async
+//   Frame(dt)                            run one frame of dt seconds (Start, Update, coroutines, posted async
 //                                        continuations, LateUpdate, end-of-frame Destroy)
 //   Advance(seconds, dt = 1/30)          run frames until that much unscaled time has passed
 //   SendApplicationPause(bool) / SendApplicationFocus(bool) / SendApplicationQuit()   message every live behaviour
@@ -53,10 +53,6 @@ namespace UnityEngine
 		}
 
 		public static void Frame(float dt) => PlayerLoop.Frame(dt);
-		public static void Frames(int count, float dt)
-		{
-			for (int i = 0; i < count; i++) PlayerLoop.Frame(dt);
-		}
 		public static void Advance(float seconds, float dt = 1f / 30f)
 		{
 			for (float end = Time.unscaledTime + seconds; Time.unscaledTime < end - 1e-5f;)

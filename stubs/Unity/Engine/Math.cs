@@ -113,12 +113,11 @@ namespace UnityEngine
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0f, length);
 	}
 
-	/// <summary>Engine random numbers; InitState seeds them (host and tests make runs repeatable).</summary>
+	/// <summary>Engine random numbers.</summary>
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
 
-		public static void InitState(int seed) => rng = new System.Random(seed);
 		public static float value => (float)rng.NextDouble();
 		public static float Range(float min, float max) => min + (max - min) * value;
 		/// <summary>Integer in [min, max): max is exclusive.</summary>

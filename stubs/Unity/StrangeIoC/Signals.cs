@@ -1,6 +1,5 @@
 // Stand-in for StrangeIoC signals: Signal, Signal<T>, Signal<T,U>. Listeners run in the order they
-// were added, then the once-listeners (removed before they run), then the commands bound to the
-// signal through a command binder. AddListener adds even a listener already there (it then runs
+// were added, then the commands bound to the signal through a command binder. AddListener adds even a listener already there (it then runs
 // twice); TryAddListener adds it only if it is not there yet.
 using System;
 using System.Collections.Generic;
@@ -27,25 +26,20 @@ namespace strange.extensions.signal.impl
 	public abstract class BaseSignal<TListener> : BaseSignal where TListener : Delegate
 	{
 		readonly List<TListener> listeners = new List<TListener>();
-		readonly List<TListener> onceListeners = new List<TListener>();
 
 		public void AddListener(TListener listener) => listeners.Add(listener);
 		public void TryAddListener(TListener listener)
 		{
 			if (!listeners.Contains(listener)) listeners.Add(listener);
 		}
-		public void AddOnce(TListener listener) => onceListeners.Add(listener);
 		public void RemoveListener(TListener listener)
 		{
 			listeners.Remove(listener);
-			onceListeners.Remove(listener);
 		}
 
 		protected void Fire(Action<TListener> call, params object[] values)
 		{
-			var once = onceListeners.ToArray();
-			onceListeners.Clear();
-			foreach (var listener in listeners.ToArray().Concat(once)) call(listener);
+			foreach (var listener in listeners.ToArray()) call(listener);
 			Raise(values);
 		}
 	}
