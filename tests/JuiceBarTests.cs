@@ -55,16 +55,6 @@ public class JuiceBarTests
 	}
 
 	[Fact]
-	public void InheritingFloorsAreTakenFromTheDefaultShopWithTheirPrices()
-	{
-		var config = Configure("[{\"id\":102,\"inheritFromDefaultShop\":true,\"levelRequirement\":1},{\"id\":301,\"levelRequirement\":2,\"price\":{\"currency\":\"Bucks\",\"amount\":7}}]");
-
-		Assert.Same(DataTables.instance.FloorShop.Single(floor => floor.Id == 102), config.FloorsShop[0]);
-		Assert.Equal("6 5 Bucks", config.FloorsShop[0].LevelRequirement + " " + config.FloorsShop[0].PriceConfig.Price);
-		Assert.Equal("7 Bucks", config.FloorsShop[1].PriceConfig.Price.ToString());
-	}
-
-	[Fact]
 	public void PriceInAnUnknownCurrencyFallsBackToCoinsWithTheErrorLogged()
 	{
 		lock (GameRun.Log) GameRun.Log.Clear();

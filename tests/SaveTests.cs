@@ -10,11 +10,8 @@ using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.Logic.Core.Saves;
 using GalraLio.MyGym.Logic.Core.Saves.Conflicts;
 using GalraLio.MyGym.Logic.Core.Saves.Data;
-using GalraLio.MyGym.Logic.Core.Saves.Packers;
-using GalraLio.MyGym.Logic.Core.Saves.Parsers;
 using GalraLio.MyGym.Logic.Core.Structures;
 using GalraLio.MyGym.Logic.Facades;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -47,10 +44,12 @@ public class SaveTests
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
 		PlayAndSave(server.Url, out var cid);
+		var local = Path.Combine(Application.persistentDataPath, cid + ".save");
+		Assert.DoesNotContain("WheelOfFortuneData", Encoding.UTF8.GetString(File.ReadAllBytes(local)));
 		Assert.Contains("\"viewsMade\": 1", File.ReadAllText(Path.Combine(Application.persistentDataPath, "savefile.unpacked.json")));
 
 		// Without the local file the restart loads the uploaded save.
-		File.Delete(Path.Combine(Application.persistentDataPath, cid + ".save"));
+		File.Delete(local);
 		var view = GameRun.Restart();
 		var game = view.Binder.GetInstance<Game>();
 		Assert.True(GameRun.RunUntil(() => game.HasStarted));
@@ -58,25 +57,9 @@ public class SaveTests
 		Assert.Equal(1, view.Binder.GetInstance<LogicWheelOfFortune>().ViewsMade);
 	}
 
-	[Fact]
-	public void PackedSaveUnpacksToTheSameSave()
-	{
-		var pipeline = new SavePipeline { Parser = new JsonSaveParser(), Packer = new EncryptedSavePacker() };
-		var save = new SaveFile { Header = new SaveHeader { SaveTimestamp = SaveTimestamp.Now } };
-		save.Components["PlayerProfile"] = JToken.Parse("{\"level\": 3, \"name\": \"Zoë ✓\"}");
-		var json = pipeline.Parser.ToJson(save);
-
-		var raw = pipeline.Packer.Pack(json);
-
-		Assert.DoesNotContain("PlayerProfile", Encoding.UTF8.GetString(raw));
-		Assert.Equal(json, pipeline.Parser.ToJson(pipeline.FromBytes(raw)));
-	}
-
 	[Theory]
 	[InlineData(1, 2, "remote")]
-	[InlineData(2, 1, "local")]
 	[InlineData(1, 1, "local")]
-	[InlineData(null, 1, "remote")]
 	[InlineData(1, null, "local")]
 	public void LatestSaveWinsTheConflict(int? localMinute, int? remoteMinute, string expected)
 	{

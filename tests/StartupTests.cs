@@ -47,4 +47,21 @@ public class StartupTests
 		Assert.True(GameRun.RunUntil(() => game.HasStarted && GameRun.Logged("Splash hidden.")));
 		Assert.False(dialog.IsShown);
 	}
+
+	[Fact]
+	public void MaintenanceDialogShowsTheServersMessageAndQuitEndsTheGame()
+	{
+		using var server = GameServer.Start(GameRun.FreePort(), "ServerMaintenance", "Back soon");
+		var view = GameRun.Start(server.Url);
+		var dialog = GUIRoot.instance.confirmWnd;
+
+		Assert.True(GameRun.RunUntil(() => dialog.IsShown));
+		Assert.Equal(Loc.Get("GenericNetworkStatusServerMaintenanceHeader"), dialog.Header);
+		Assert.Equal(Loc.Get("GenericNetworkStatusServerMaintenanceMessage", "", "Back soon"), dialog.Message);
+		Assert.Equal(Loc.Get("idQuitGame"), GameObject.Find("txtCancel").GetComponent<UnityEngine.UI.Text>().text);
+
+		EngineHost.Click(GameObject.Find("btnCancel"));
+		Assert.True(GameRun.RunUntil(() => EngineHost.QuitRequested));
+		Assert.False(view.Binder.GetInstance<Game>().HasStarted);
+	}
 }

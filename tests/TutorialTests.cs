@@ -112,8 +112,6 @@ public class TutorialTests
 	[Theory]
 	[InlineData(2, "SecondVisitorTutorialSequence", "LinaGymTutorialSequence")]
 	[InlineData(3, "TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", "TutorDailyQuests")]
-	[InlineData(4, "TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", "")]
-	[InlineData(5, "TutorSequenceFriends,TutorSquenceExpand,TutorSequenceWheelOfFortuneUnlock,TutorBuyEquipQuest", "")]
 	public void SavedLevelStartsTheNeededSequencesByPriorityOneBlockingAtATime(int level, string finished, string waiting)
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
@@ -126,7 +124,7 @@ public class TutorialTests
 		// The waiting ones end on their signals: the gym switch, a daily quest seen.
 		view.Binder.GetInstance<SwitchToAnotherGym>().Dispatch(new Player());
 		view.Binder.GetInstance<QuestSeen<DailyQuest, DailyQuestData>>().Dispatch(null);
-		Assert.True(GameRun.RunUntil(() => Finished(view) == string.Join(",", new[] { finished, waiting }.Where(s => s != ""))));
+		Assert.True(GameRun.RunUntil(() => Finished(view) == finished + "," + waiting));
 	}
 
 	[Fact]

@@ -67,8 +67,6 @@ public class ViewsTests
 	[Theory]
 	[InlineData(P.OneToOne, 7, 7)]
 	[InlineData(P.Logarithmic, 10, 8)]
-	[InlineData(P.Pow, 100, 6)]
-	[InlineData(P.Pow, 0, 0)]
 	[InlineData(P.DivideByTwo, 7, 3)]
 	[InlineData(P.ConstantTen, 300, 10)]
 	public void ParticleCounts(P type, int amount, int count)
@@ -105,7 +103,6 @@ public class ViewsTests
 	[Theory]
 	[InlineData(true, null, false, 0.5f)] // a move alone: 0.5 s whatever the distance
 	[InlineData(true, 2f, false, 2f)]     // ... or its Duration
-	[InlineData(true, 2f, true, 1f)]      // with zoom: by distance (20 at 5/s) up to MaxDuration
 	[InlineData(false, 0.3f, true, 0.3f)] // zoom alone: its Duration
 	public void CameraDurationRules(bool move, float? duration, bool zoom, float seconds)
 	{

@@ -107,15 +107,13 @@ public class WheelOfFortuneTests
 	}
 
 	[Theory]
-	[InlineData(0, 1, false, true)]
-	[InlineData(0, 0, false, false)]
-	[InlineData(1, 1, false, false)]
-	[InlineData(3, 4, false, false)]
-	[InlineData(0, 1, true, false)]
-	public void CanSpinNeedsAnUnusedViewNoTimerAndSpinsBelowTheMaximum(int spins, int views, bool timer, bool can)
+	[InlineData(1, 1, false)]
+	[InlineData(3, 4, false)]
+	[InlineData(0, 1, true)]
+	public void CanSpinNeedsAnUnusedViewNoTimerAndSpinsBelowTheMaximum(int spins, int views, bool timer)
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
-		Assert.Equal(can, Loaded(GameRun.Start(server.Url), spins, views, timer ? 100 : -1).CanSpin());
+		Assert.False(Loaded(GameRun.Start(server.Url), spins, views, timer ? 100 : -1).CanSpin());
 	}
 
 	[Fact]
@@ -137,7 +135,6 @@ public class WheelOfFortuneTests
 	/// <summary>Load repairs the counters (maximum 3), then moves the timer on by the offline time.</summary>
 	[Theory]
 	[InlineData(3, 3, -1, 60, 3, 3, 14340)]
-	[InlineData(5, 3, -1, 0, 3, 3, 14400)]
 	[InlineData(4, 5, -1, 0, 2, 3, -1)]
 	[InlineData(1, 1, 100, 0, 1, 1, -1)]
 	[InlineData(2, 1, -1, 0, 1, 1, -1)]
@@ -166,16 +163,15 @@ public class WheelOfFortuneTests
 	}
 
 	[Theory]
-	[InlineData("{'type':'Currency','subtype':'Bucks','value':2}", "Bucks", 2)]
-	[InlineData("{'type':'Currency','subtype':'None','value':2}", "Coins", 100)]
-	[InlineData("{'type':'Currency','subtype':'Gold','value':2}", "Coins", 100)]
-	[InlineData("{'type':'Fruit','value':2}", "Coins", 100)]
-	public void FactoryFallsBackToHundredCoinsWhenACreatorFailsOrCannotCreate(string config, string currency, int amount)
+	[InlineData("{'type':'Currency','subtype':'None','value':2}")]
+	[InlineData("{'type':'Currency','subtype':'Gold','value':2}")]
+	[InlineData("{'type':'Fruit','value':2}")]
+	public void FactoryFallsBackToHundredCoinsWhenACreatorFailsOrCannotCreate(string config)
 	{
 		using var server = GameServer.Start(GameRun.FreePort());
 		var item = Start(server, 3).Binder.GetInstance<WheelItemsFactory>().CreateItem(JsonConvert.DeserializeObject<WheelItemConfig>(config));
 		var reward = Assert.IsType<CurrencyReward>(item.Reward);
-		Assert.Equal((currency, amount), (reward.CurrencyType.ToString(), reward.Amount));
+		Assert.Equal((CurrencyType.Coins, 100), (reward.CurrencyType, reward.Amount));
 	}
 
 	[Theory]

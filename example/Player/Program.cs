@@ -57,7 +57,7 @@ public static class Program
 			var ahead = (long)(++frames * FrameTime * 1000) - clock.ElapsedMilliseconds;
 			if (ahead > 0) Thread.Sleep((int)ahead);
 		}
-		if (!EngineHost.QuitRequested) EngineHost.SendApplicationQuit();
+		EngineHost.SendApplicationQuit();
 		return 0;
 	}
 
@@ -82,7 +82,7 @@ public static class Program
 					return Time.unscaledTime + seconds;
 				Console.WriteLine("> wait <seconds>");
 				break;
-			case "quit": EngineHost.SendApplicationQuit(); EngineHost.QuitRequested = true; break;
+			case "quit": Application.Quit(); break;
 			default: Console.WriteLine($"> unknown command '{parts[0]}' (click, pause, resume, focus [off], wait, quit)"); break;
 		}
 		return 0;

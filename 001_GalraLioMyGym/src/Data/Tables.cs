@@ -85,18 +85,13 @@ namespace GalraLio.MyGym.Data
 	/// A sport resource of the default shop: bought one at a time, then locked for cooldown
 	/// seconds (skippable for skipPrice); locked until the gym reaches gymExpandLevel.
 	/// </summary>
-	public class SportResourceConfig : IHasPriceConfig
+	public class SportResourceConfig
 	{
 		public string type;
 		public int gymExpandLevel;
 		public int cooldown;
 		public PriceConfig price;
 		public PriceConfig skipPrice;
-
-		public PriceConfig PriceConfig
-		{
-			get { return price; }
-		}
 	}
 
 	/// <summary>

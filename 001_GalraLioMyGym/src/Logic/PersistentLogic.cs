@@ -56,7 +56,6 @@ namespace GalraLio.MyGym.Logic
 
 		void IPersistent.OnPreLoad()
 		{
-			Replace(new T());
 		}
 
 		void IPersistent.OnLoaded(bool success)

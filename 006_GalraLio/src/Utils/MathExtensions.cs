@@ -9,8 +9,7 @@ namespace GalraLio.Utils
         /// </summary>
         public static float NormalizedAngle(this float angle)
         {
-            angle %= 360f;
-            return angle < 0 ? angle + 360f : angle;
+            return Mathf.Repeat(angle, 360f);
         }
 
         /// <summary>

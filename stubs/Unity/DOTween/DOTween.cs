@@ -13,7 +13,7 @@ namespace DG.Tweening
 	public abstract class Tween
 	{
 		internal float duration, elapsed;
-		internal bool complete, killed, playing = true;
+		internal bool complete, killed;
 		internal Sequence sequence;
 		/// <summary>Called when the tween completes (OnComplete sets it; more can be added with +=).</summary>
 		public Action onComplete;
@@ -44,7 +44,6 @@ namespace DG.Tweening
 		internal bool Tick(float dt)
 		{
 			if (killed || sequence != null) return true;
-			if (!playing) return false;
 			elapsed += dt;
 			Goto(Math.Min(elapsed, duration));
 			if (elapsed >= duration) Complete();
@@ -99,11 +98,8 @@ namespace DG.Tweening
 			return this;
 		}
 
-		public Sequence Play()
-		{
-			playing = true;
-			return this;
-		}
+		/// <summary>A sequence plays from when it is made, like every tween.</summary>
+		public Sequence Play() => this;
 
 		internal override void Goto(float time)
 		{

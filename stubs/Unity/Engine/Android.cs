@@ -27,8 +27,8 @@ namespace UnityEngine
 
 	public class AndroidJavaObject : IDisposable
 	{
-		public string className { get; }
-		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+		readonly string className;
+		public AndroidJavaObject(string className) { this.className = className; }
 
 		internal static object StaticField(string name) => name switch
 		{

@@ -25,10 +25,10 @@ namespace UnityEngine
 		public static string dataPath { get; internal set; } = AppContext.BaseDirectory.TrimEnd('/', '\\');
 		public static string persistentDataPath => Existing(persistentPath ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), companyName, productName));
 		public static string temporaryCachePath => Existing(cachePath ??= Path.Combine(Path.GetTempPath(), companyName, productName));
-		public static string identifier { get; internal set; } = "com.galralio.mygym";
-		public static string productName { get; internal set; } = "MyGym";
-		public static string companyName { get; internal set; } = "GalraLio";
-		public static string version { get; internal set; } = "1.0";
+		public static string identifier { get; } = "com.galralio.mygym";
+		public static string productName { get; } = "MyGym";
+		public static string companyName { get; } = "GalraLio";
+		public static string version { get; } = "1.0";
 		public static NetworkReachability internetReachability { get; internal set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 
 		static string Existing(string path)
@@ -91,17 +91,19 @@ namespace UnityEngine
 		public static void DrawLine(Vector3 start, Vector3 end) => Write(LogType.Log, $"DrawLine {start} -> {end}");
 	}
 
-	/// <summary>Key/value store kept in a JSON file (EngineHost.PlayerPrefsFile, default in persistentDataPath).</summary>
+	/// <summary>Key/value store kept in a JSON file in persistentDataPath.</summary>
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, string> store;
 		static string loadedFrom;
 
+		static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
+
 		static Dictionary<string, string> Store
 		{
 			get
 			{
-				var file = EngineHost.PlayerPrefsFile;
+				var file = FilePath;
 				if (store == null || loadedFrom != file)
 				{
 					store = File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, string>>(File.ReadAllText(file)) : new Dictionary<string, string>();
@@ -120,8 +122,7 @@ namespace UnityEngine
 		public static void DeleteAll() { Store.Clear(); Save(); }
 		public static void Save()
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(EngineHost.PlayerPrefsFile));
-			File.WriteAllText(EngineHost.PlayerPrefsFile, JsonConvert.SerializeObject(Store));
+			File.WriteAllText(FilePath, JsonConvert.SerializeObject(Store));
 		}
 	}
 

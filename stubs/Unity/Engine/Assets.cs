@@ -1,22 +1,16 @@
-// Stand-in of the engine's art assets and renderers: Sprite, Texture/Texture2D, Material,
-// MaterialPropertyBlock, Mesh, Renderer, SkinnedMeshRenderer. Nothing is drawn; they hold what is set.
-using System.Collections.Generic;
-
+// Stand-in of the engine's image assets: Sprite, Texture/Texture2D. Nothing is drawn; a sprite is named
+// after its texture and a texture keeps its size. (Materials and renderers are in Components.cs.)
 namespace UnityEngine
 {
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-			=> new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture?.name };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture?.name };
 	}
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
+		public int width { get; protected set; }
+		public int height { get; protected set; }
 	}
 
 	public class Texture2D : Texture

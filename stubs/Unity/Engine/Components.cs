@@ -13,11 +13,7 @@ namespace UnityEngine
 		public static Camera main => World.FindAll(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.isActiveAndEnabled && c.CompareTag("MainCamera"));
 	}
 
-	public class Material : Object
-	{
-		public Material() { }
-		public Material(Material source) { name = source.name; }
-	}
+	public class Material : Object { }
 
 	public sealed class MaterialPropertyBlock
 	{
@@ -39,12 +35,8 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		/// <summary>The renderer's own material (created from the shared one on first read, as the engine does).</summary>
-		public Material material
-		{
-			get => sharedMaterial = sharedMaterial == null || sharedMaterial.name.EndsWith(" (Instance)") ? sharedMaterial : new Material(sharedMaterial) { name = sharedMaterial.name + " (Instance)" };
-			set => sharedMaterial = value;
-		}
+		/// <summary>Sets the renderer's material (one material per renderer here).</summary>
+		public Material material { set => sharedMaterial = value; }
 		/// <summary>A copy of the block last set (the renderer keeps the values, not the block).</summary>
 		public MaterialPropertyBlock propertyBlock { get; private set; }
 		public void SetPropertyBlock(MaterialPropertyBlock properties) => propertyBlock = properties.Copy();
@@ -91,7 +83,6 @@ namespace UnityEngine
 	/// <summary>A controller whose clips can be replaced by the name of the clip they stand for.</summary>
 	public sealed class AnimatorOverrideController : RuntimeAnimatorController
 	{
-		public RuntimeAnimatorController runtimeAnimatorController;
 		[NonSerialized] readonly Dictionary<string, AnimationClip> overrides = new Dictionary<string, AnimationClip>();
 		public AnimationClip this[string name]
 		{

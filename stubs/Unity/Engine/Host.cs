@@ -2,21 +2,20 @@
 //
 // Host surface (UnityEngine.EngineHost, all static):
 //   Reset()                              empty the scene (OnDisable/OnDestroy sent), zero Time, new loop context; the caller's
-//                                        thread becomes the loop thread. Host settings and registered resources are kept
+//                                        thread becomes the loop thread. Host settings are kept
 //   Frame(dt)                            run one frame of dt seconds (Start, Update, coroutines, posted async
 //                                        continuations, LateUpdate, end-of-frame Destroy)
-//   Advance(seconds, dt = 1/30)          run frames until that much unscaled time has passed
+//   Advance(seconds)                     run frames of 1/30 s until that much unscaled time has passed
 //   SendApplicationPause(bool) / SendApplicationFocus(bool) / SendApplicationQuit()   message every live behaviour
 //   Click(GameObject)                    a pointer click: Button.onClick (if interactable) and EventTrigger PointerClick entries
 //   SetPlatform(RuntimePlatform)         Android, IPhonePlayer or an editor (default LinuxEditor)
 //   SetReachability(NetworkReachability) what Application.internetReachability reports (default local network)
 //   SetPaths(persistentDataPath, temporaryCachePath, dataPath)   null keeps a value
 //   ResourcesFolder                      folder Resources.Load reads (default "Resources" beside the entry binaries)
-//   RegisterResource(path, asset)        Resources.Load/LoadAll return this object for the path (before any file)
 //   LogWriter / LogMessage               where Debug lines go: a TextWriter ("[Log] text", default Console.Out, null = none)
 //                                        and an event (type, text)
 //   OpenedUrls, QuitRequested            what Application.OpenURL / Application.Quit asked for
-//   AdvertisingId, PlayerPrefsFile       device stand-in values (null = derived / default file in persistentDataPath)
+//   AdvertisingId                        the device's advertising id (null = derived from the device id)
 //   AndroidApiLevel, AndroidCalls        the Android device's API level (default 28) and the Java static calls made
 using System;
 using System.Collections.Generic;
@@ -29,8 +28,6 @@ namespace UnityEngine
 {
 	public static class EngineHost
 	{
-		static string prefsFile;
-
 		public static TextWriter LogWriter { get; set; } = Console.Out;
 		public static Action<LogType, string> LogMessage;
 		public static readonly List<string> OpenedUrls = new List<string>();
@@ -38,11 +35,6 @@ namespace UnityEngine
 		public static string AdvertisingId { get; set; }
 		public static int AndroidApiLevel { get; set; } = 28;
 		public static readonly List<string> AndroidCalls = new List<string>();
-		public static string PlayerPrefsFile
-		{
-			get => prefsFile ?? Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
-			set => prefsFile = value;
-		}
 		public static string ResourcesFolder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
 		public static void Reset()
@@ -53,10 +45,10 @@ namespace UnityEngine
 		}
 
 		public static void Frame(float dt) => PlayerLoop.Frame(dt);
-		public static void Advance(float seconds, float dt = 1f / 30f)
+		public static void Advance(float seconds)
 		{
 			for (float end = Time.unscaledTime + seconds; Time.unscaledTime < end - 1e-5f;)
-				PlayerLoop.Frame(Math.Min(dt, end - Time.unscaledTime));
+				PlayerLoop.Frame(Math.Min(1f / 30f, end - Time.unscaledTime));
 		}
 
 		public static void SendApplicationPause(bool paused) => PlayerLoop.Broadcast("OnApplicationPause", paused);
@@ -81,7 +73,5 @@ namespace UnityEngine
 			Application.cachePath = temporaryCachePath ?? Application.cachePath;
 			Application.dataPath = dataPath ?? Application.dataPath;
 		}
-
-		public static void RegisterResource(string path, Object asset) => Resources.registered[path] = asset;
 	}
 }

@@ -108,7 +108,7 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Instantiate: copies what the engine would serialize (public or [SerializeField] fields; all fields
+	/// <summary>Instantiate of a GameObject or component: copies what the engine would serialize (public or [SerializeField] fields; all fields
 	/// of engine/library types), deep-copying [Serializable] classes and lists, remapping references inside the clone.</summary>
 	internal static class Cloner
 	{
@@ -118,13 +118,6 @@ namespace UnityEngine
 		internal static Object Clone(Object original, Transform parent, bool worldStays, Action<GameObject> place = null)
 		{
 			var map = new Dictionary<Object, Object>();
-			if (original is ScriptableObject so)
-			{
-				var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
-				CopyFields(so, copy, map);
-				copy.name = so.name + "(Clone)";
-				return copy;
-			}
 			var srcRoot = original as GameObject ?? ((Component)original).gameObject;
 			var root = Build(srcRoot, map);
 			root.name = srcRoot.name + "(Clone)";
@@ -147,7 +140,7 @@ namespace UnityEngine
 			map[src] = g;
 			if (src.transform is RectTransform srt)
 			{
-				var rt = new RectTransform { sizeDelta = srt.sizeDelta, pivot = srt.pivot };
+				var rt = new RectTransform { sizeDelta = srt.sizeDelta };
 				g.ReplaceTransform(rt);
 			}
 			var t = g.transform;
@@ -177,6 +170,9 @@ namespace UnityEngine
 				if (t.Assembly == EngineAssembly) return true;
 			return false;
 		}
+
+		/// <summary>Classes whose fields are serialized: [Serializable] ones outside the base library, and engine/library ones.</summary>
+		internal static bool FieldsSerialized(Type t) => IsEngineDerived(t) || t.IsSerializable && t.Assembly != typeof(object).Assembly;
 
 		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
 		{
@@ -217,7 +213,7 @@ namespace UnityEngine
 				foreach (var e in (IList)v) { var x = Copy(e, map); list.Add(x == Skip ? null : x); }
 				return list;
 			}
-			if (type.Assembly == typeof(object).Assembly || !(type.IsSerializable || IsEngineDerived(type))) return Skip;
+			if (!FieldsSerialized(type)) return Skip;
 			var copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
 				? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			CopyFields(v, copy, map);

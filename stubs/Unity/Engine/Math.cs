@@ -1,5 +1,5 @@
 // Stand-in of the engine's value types and math: Vector2, Vector3, Quaternion (Euler angles in Z, X, Y
-// order), Mathf, Random (seedable), Rect, Bounds, Color, AnimationCurve (linear between keys), LayerMask.
+// order), Mathf, Random, Rect, Bounds, Color, AnimationCurve (linear between keys), LayerMask.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -149,8 +149,6 @@ namespace UnityEngine
 	public struct Color
 	{
 		public float r, g, b, a;
-		public Color(float r, float g, float b, float a = 1f) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
 	[Serializable]

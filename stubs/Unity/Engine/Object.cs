@@ -22,21 +22,18 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && !Alive(this);
 		public override int GetHashCode() => base.GetHashCode();
 
-		/// <summary>Clones a GameObject hierarchy (or a component's object) or an asset; the clone joins the scene.</summary>
+		/// <summary>Clones a GameObject hierarchy (or a component's object); the clone joins the scene.</summary>
 		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, true);
 		public static T Instantiate<T>(T original, Transform parent) where T : Object => Instantiate(original, parent, false);
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
 			=> (T)Cloner.Clone(original, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			var clone = (T)Cloner.Clone(original, null, true, c => { c.transform.position = position; c.transform.rotation = rotation; });
-			return clone;
-		}
+			=> (T)Cloner.Clone(original, null, true, c => { c.transform.position = position; c.transform.rotation = rotation; });
 
-		/// <summary>Destroyed at the end of the current frame (or after t seconds of game time).</summary>
-		public static void Destroy(Object obj, float t = 0f)
+		/// <summary>Destroyed at the end of the current frame.</summary>
+		public static void Destroy(Object obj)
 		{
-			if (obj) PlayerLoop.ScheduleDestroy(obj, t);
+			if (obj) PlayerLoop.ScheduleDestroy(obj);
 		}
 
 		public static T FindObjectOfType<T>() => World.FindAll(typeof(T)).Cast<T>().FirstOrDefault();
@@ -137,8 +134,7 @@ namespace UnityEngine
 			}
 			return World.All.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
 		}
-		public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => World.All.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+		public static GameObject FindGameObjectWithTag(string tag) => World.All.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
 	}
 
 	public class Component : Object
@@ -149,7 +145,6 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go?.transform;
 		public override string name { get => go?.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 		public bool CompareTag(string t) => go.CompareTag(t);
 
 		public T GetComponent<T>() => go.GetComponent<T>();

@@ -29,20 +29,14 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	/// <summary>Yielded by a coroutine: it resumes each frame while keepWaiting is true.</summary>
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current => null;
-		public bool MoveNext() => keepWaiting;
-		public void Reset() { }
-	}
-
-	public sealed class WaitUntil : CustomYieldInstruction
+	/// <summary>Yielded by a coroutine: it resumes once the predicate is true (asked each frame).</summary>
+	public sealed class WaitUntil : IEnumerator
 	{
 		readonly Func<bool> predicate;
 		public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
-		public override bool keepWaiting => !predicate();
+		public object Current => null;
+		public bool MoveNext() => !predicate();
+		public void Reset() { }
 	}
 
 	/// <summary>A running coroutine: a stack of nested enumerators and what the top one waits for.</summary>
@@ -107,14 +101,6 @@ namespace UnityEngine
 		readonly ConcurrentQueue<(SendOrPostCallback, object)> queue = new ConcurrentQueue<(SendOrPostCallback, object)>();
 
 		public override void Post(SendOrPostCallback d, object state) => queue.Enqueue((d, state));
-		public override void Send(SendOrPostCallback d, object state)
-		{
-			if (Thread.CurrentThread == PlayerLoop.thread) { d(state); return; }
-			using var done = new ManualResetEventSlim();
-			Post(s => { try { d(s); } finally { done.Set(); } }, state);
-			done.Wait();
-		}
-		public override SynchronizationContext CreateCopy() => this;
 
 		internal void Drain()
 		{
@@ -130,7 +116,7 @@ namespace UnityEngine
 	{
 		internal static Thread thread;
 		internal static LoopContext context = new LoopContext();
-		static readonly List<(Object obj, float time)> destroyQueue = new List<(Object, float)>();
+		static readonly List<Object> destroyQueue = new List<Object>();
 
 		/// <summary>Makes the calling thread the loop's thread (first caller wins until Reset) and installs the context.</summary>
 		internal static void EnsureContext()
@@ -153,7 +139,7 @@ namespace UnityEngine
 			EnsureContext();
 		}
 
-		internal static void ScheduleDestroy(Object obj, float delay) => destroyQueue.Add((obj, Time.time + delay));
+		internal static void ScheduleDestroy(Object obj) => destroyQueue.Add(obj);
 
 		static IEnumerable<MonoBehaviour> Live() => World.All.ToArray()
 			.SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().Where(b => b.live).ToList();
@@ -176,15 +162,12 @@ namespace UnityEngine
 			foreach (var b in behaviours)
 				if (b.live) Messages.Send(b, "LateUpdate");
 
-			for (var due = Due(); due.Count > 0; due = Due())
+			while (destroyQueue.Count > 0)
+			{
+				var due = destroyQueue.ToList();
+				destroyQueue.Clear();
 				foreach (var o in due) Lifecycle.DestroyNow(o);
-		}
-
-		static List<Object> Due()
-		{
-			var due = destroyQueue.Where(d => d.time <= Time.time).ToList();
-			destroyQueue.RemoveAll(d => d.time <= Time.time);
-			return due.Select(d => d.obj).ToList();
+			}
 		}
 
 		/// <summary>Sends an application message to every live behaviour.</summary>

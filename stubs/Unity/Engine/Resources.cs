@@ -1,21 +1,19 @@
 // Stand-in of the engine's Resources loading, ScriptableObject and TextAsset. Assets are read from
-// EngineHost.ResourcesFolder (default: "Resources" beside the entry assembly's binaries) unless the host
-// registered an object for the path (EngineHost.RegisterResource). A path loads once; later loads return
-// the same asset.
+// EngineHost.ResourcesFolder (default: "Resources" beside the entry assembly's binaries). A path loads once;
+// later loads return the same asset.
 //   TextAsset          <path>.json | <path>.txt | <path>.bytes | <path>
 //   ScriptableObject   <path>.json: the type's fields (public or [SerializeField], base classes included;
 //                      members marked [JsonProperty]) filled by Newtonsoft.Json.
 //   GameObject/Component ("prefab", kept out of the scene until Instantiate) <path>.prefab.json:
 //     { "name": "Root",                 optional, default the file name
-//       "active": true, "tag": "Untagged", "layer": 0, "rect": false (true = RectTransform),
-//       "position": {"x":0,"y":0,"z":0}, "rotation": {"x":0,"y":0,"z":0} (euler), "scale": {"x":1,"y":1,"z":1},
-//       "components": [ { "type": "Full.Type.Name", "enabled": true, "fields": { "field": value, ... } } ],
+//       "active": true, "rect": false (true = RectTransform),
+//       "components": [ { "type": "Full.Type.Name", "fields": { "field": value, ... } } ],
 //       "children": [ { ...same shape... } ] }
 //     Field values are plain JSON. Nested objects may carry "$type": "Full.Type.Name" for a subclass.
 //     A field typed as an engine Object takes a string: "" is the prefab root, "Child/Grandchild" a path below
 //     it (the GameObject, or its component of the field's type); other strings are loaded as resources, and
 //     art (sprites, textures, materials, meshes, clips...) that isn't found is a blank asset of that name.
-//   LoadAll<T>(folder): registered objects and files in the folder and its subfolders that give a T.
+//   LoadAll<T>(folder): the files in the folder and its subfolders that give a T.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,28 +33,21 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		readonly byte[] data;
-		public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
-		internal TextAsset(byte[] data) { this.data = data; }
-		public string text => System.Text.Encoding.UTF8.GetString(data);
-		public byte[] bytes => data;
-		public override string ToString() => text;
+		internal TextAsset(string text) { this.text = text; }
+		public string text { get; }
 	}
 
 	public static class Resources
 	{
-		internal static readonly Dictionary<string, Object> registered = new Dictionary<string, Object>();
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		static readonly string[] TextExtensions = { ".json", ".txt", ".bytes", "" };
 		const string PrefabExtension = ".prefab.json";
 
 		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-		public static Object Load(string path) => Load(path, typeof(Object));
 
-		public static Object Load(string path, Type type)
+		static Object Load(string path, Type type)
 		{
 			path = path.Replace('\\', '/').Trim('/');
-			if (registered.TryGetValue(path, out var reg) && Pick(reg, type) is Object r) return r;
 			var file = Path.Combine(EngineHost.ResourcesFolder, path);
 			if (typeof(ScriptableObject).IsAssignableFrom(type))
 				return File.Exists(file + ".json") ? Cached(file + ".json#" + type.FullName, () => LoadScriptable(file + ".json", type)) : null;
@@ -65,24 +56,18 @@ namespace UnityEngine
 			if (type == typeof(Object) || type == typeof(TextAsset))
 				foreach (var ext in TextExtensions)
 					if (File.Exists(file + ext) && !(file + ext).EndsWith(PrefabExtension))
-						return Cached(file + ext, () => new TextAsset(File.ReadAllBytes(file + ext)) { name = Path.GetFileName(path) });
+						return Cached(file + ext, () => new TextAsset(System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(file + ext))) { name = Path.GetFileName(path) });
 			return null;
 		}
 
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
-			path = path.Replace('\\', '/').Trim('/');
-			var found = registered.Where(p => p.Key == path || p.Key.StartsWith(path + "/")).Select(p => Pick(p.Value, typeof(T)));
-			var dir = Path.Combine(EngineHost.ResourcesFolder, path);
-			if (Directory.Exists(dir))
-			{
-				var names = Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
-					.Select(f => Path.GetRelativePath(EngineHost.ResourcesFolder, f).Replace('\\', '/'))
-					.Select(f => f.EndsWith(PrefabExtension) ? f.Substring(0, f.Length - PrefabExtension.Length) : Path.ChangeExtension(f, null))
-					.Distinct().Where(f => !registered.ContainsKey(f));
-				found = found.Concat(names.Select(n => Load(n, typeof(T))));
-			}
-			return found.OfType<T>().ToArray();
+			var dir = Path.Combine(EngineHost.ResourcesFolder, path.Replace('\\', '/').Trim('/'));
+			if (!Directory.Exists(dir)) return Array.Empty<T>();
+			return Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal)
+				.Select(f => Path.GetRelativePath(EngineHost.ResourcesFolder, f).Replace('\\', '/'))
+				.Select(f => f.EndsWith(PrefabExtension) ? f.Substring(0, f.Length - PrefabExtension.Length) : Path.ChangeExtension(f, null))
+				.Distinct().Select(n => Load(n, typeof(T))).OfType<T>().ToArray();
 		}
 
 		static Object Cached(string key, Func<Object> load) => loaded.TryGetValue(key, out var o) && o ? o : loaded[key] = load();
@@ -128,12 +113,9 @@ namespace UnityEngine
 
 		static GameObject Build(JObject j, string defaultName, List<(Component, JToken)> pending)
 		{
-			var g = new GameObject((string)j["name"] ?? defaultName, false) { tag = (string)j["tag"] ?? "Untagged", layer = (int?)j["layer"] ?? 0 };
+			var g = new GameObject((string)j["name"] ?? defaultName, false);
 			if ((bool?)j["rect"] == true) g.AddComponent<RectTransform>();
 			var t = g.transform;
-			t.localPosition = j["position"]?.ToObject<Vector3>() ?? Vector3.zero;
-			t.localRotation = Quaternion.Euler(j["rotation"]?.ToObject<Vector3>() ?? Vector3.zero);
-			t.localScale = j["scale"]?.ToObject<Vector3>() ?? Vector3.one;
 			if ((bool?)j["active"] == false) g.SetActive(false);
 			var claimed = new HashSet<Component> { t };
 			foreach (var cj in j["components"] ?? new JArray())
@@ -142,7 +124,6 @@ namespace UnityEngine
 				var type = TypeBinder.Find(typeName) ?? throw new InvalidDataException($"Prefab '{defaultName}': unknown component type '{typeName}'");
 				var c = g.components.FirstOrDefault(x => x.GetType() == type && !claimed.Contains(x)) ?? g.AddComponent(type);
 				claimed.Add(c);
-				if (c is Behaviour b && (bool?)cj["enabled"] == false) b.enabled = false;
 				if (cj["fields"] != null) pending.Add((c, cj["fields"]));
 			}
 			foreach (JObject child in j["children"] ?? new JArray())
@@ -152,11 +133,9 @@ namespace UnityEngine
 
 		sealed class ContractResolver : DefaultContractResolver
 		{
-			static bool Engine(Type t) => typeof(Object).IsAssignableFrom(t) || Cloner.IsEngineDerived(t) || t.IsSerializable && t.Assembly != typeof(object).Assembly && !t.IsPrimitive && !t.IsEnum;
-
 			protected override List<MemberInfo> GetSerializableMembers(Type t)
 			{
-				if (!Engine(t)) return base.GetSerializableMembers(t);
+				if (!Cloner.FieldsSerialized(t)) return base.GetSerializableMembers(t);
 				var members = Cloner.SerializedFields(t).Cast<MemberInfo>().ToList();
 				for (var b = t; b != null && b != typeof(object); b = b.BaseType)
 					members.AddRange(b.GetMembers(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)

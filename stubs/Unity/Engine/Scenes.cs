@@ -6,7 +6,6 @@ namespace UnityEngine.SceneManagement
 {
 	public struct Scene
 	{
-		public string name => "Main";
 		public bool isLoaded => true;
 		public bool IsValid() => true;
 		/// <summary>Parentless objects of the scene, inactive ones included.</summary>

@@ -95,35 +95,27 @@ public static class LeanTween
 		Add(gameObject.transform, time, d => e => d.trans.position = spline.point(e));
 
 	public static LTDescr moveLocal(GameObject gameObject, Vector3 to, float time) =>
-		Add(gameObject.transform, time, d =>
-		{
-			var from = d.hasFrom ? d.from : d.trans.localPosition;
-			return e => d.trans.localPosition = from + (to - from) * e;
-		});
+		Lerp(gameObject.transform, time, to, t => t.localPosition, (t, v) => t.localPosition = v);
 
+	/// <summary>Only y of the value (and of setFrom's) counts.</summary>
 	public static LTDescr moveLocalY(GameObject gameObject, float to, float time) =>
-		Add(gameObject.transform, time, d =>
-		{
-			var from = d.hasFrom ? d.from.y : d.trans.localPosition.y;
-			return e =>
-			{
-				var p = d.trans.localPosition;
-				d.trans.localPosition = new Vector3(p.x, from + (to - from) * e, p.z);
-			};
-		});
+		Lerp(gameObject.transform, time, new Vector3(0, to, 0), t => t.localPosition,
+			(t, v) => t.localPosition = new Vector3(t.localPosition.x, v.y, t.localPosition.z));
 
 	public static LTDescr scale(GameObject gameObject, Vector3 to, float time) =>
-		Add(gameObject.transform, time, d =>
-		{
-			var from = d.hasFrom ? d.from : d.trans.localScale;
-			return e => d.trans.localScale = from + (to - from) * e;
-		});
+		Lerp(gameObject.transform, time, to, t => t.localScale, (t, v) => t.localScale = v);
 
+	/// <summary>The alpha is x of the value (and of setFrom's).</summary>
 	public static LTDescr alphaCanvas(CanvasGroup canvasGroup, float to, float time) =>
-		Add(canvasGroup.transform, time, d =>
+		Lerp(canvasGroup.transform, time, new Vector3(to, 0, 0), t => new Vector3(canvasGroup.alpha, 0, 0), (t, v) => canvasGroup.alpha = v.x);
+
+	/// <summary>A tween of a value read by get and written by set, from its value when the delay is over
+	/// (or setFrom's) to `to`.</summary>
+	static LTDescr Lerp(Transform trans, float time, Vector3 to, Func<Transform, Vector3> get, Action<Transform, Vector3> set) =>
+		Add(trans, time, d =>
 		{
-			var from = d.hasFrom ? d.from.x : canvasGroup.alpha;
-			return e => canvasGroup.alpha = from + (to - from) * e;
+			var from = d.hasFrom ? d.from : get(d.trans);
+			return e => set(d.trans, from + (to - from) * e);
 		});
 
 	/// <summary>Takes a free pool slot; begin makes, when the delay is over, the step for an eased ratio.</summary>

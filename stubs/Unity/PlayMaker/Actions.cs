@@ -1,5 +1,5 @@
 // Stand-in for the state-machine plug-in's stock actions (HutongGames.PlayMaker.Actions) that the
-// scene's machines use: call a method of a component, (de)activate an object, wait, and show an
+// scene's machines use: call a method of a component, activate an object, wait, and show an
 // array variable's values on UI Images and Texts.
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,22 +20,21 @@ namespace HutongGames.PlayMaker.Actions
 		}
 	}
 
-	/// <summary>Activates (or deactivates) the object; with resetOnExit, undone when the state is left.</summary>
+	/// <summary>Activates the object; with resetOnExit, deactivates it when the state is left.</summary>
 	public class ActivateGameObject : FsmStateAction
 	{
 		public GameObject gameObject;
-		public bool activate = true;
 		public bool resetOnExit;
 
 		public override void OnEnter()
 		{
-			gameObject.SetActive(activate);
+			gameObject.SetActive(true);
 			Finish();
 		}
 
 		public override void OnExit()
 		{
-			if (resetOnExit) gameObject.SetActive(!activate);
+			if (resetOnExit) gameObject.SetActive(false);
 		}
 	}
 

@@ -20,7 +20,6 @@ namespace strange.extensions.command.api
 	public interface ICommandBinding
 	{
 		ICommandBinding To<T>();
-		ICommandBinding To(Type commandType);
 		ICommandBinding InSequence();
 		ICommandBinding Once();
 	}
@@ -28,7 +27,6 @@ namespace strange.extensions.command.api
 	public interface ICommandBinder
 	{
 		ICommandBinding Bind<TSignal>();
-		ICommandBinding Bind(Type signalType);
 	}
 }
 
@@ -100,8 +98,7 @@ namespace strange.extensions.command.impl
 		internal BaseSignal signal;
 		internal Action<object[]> handler;
 
-		public ICommandBinding To<T>() => To(typeof(T));
-		public ICommandBinding To(Type commandType) { commands.Add(commandType); return this; }
+		public ICommandBinding To<T>() { commands.Add(typeof(T)); return this; }
 		public ICommandBinding InSequence() { sequence = true; return this; }
 		public ICommandBinding Once() { once = true; return this; }
 	}
@@ -113,9 +110,9 @@ namespace strange.extensions.command.impl
 
 		public CommandBinder(IInjectionBinder injectionBinder) { this.injectionBinder = injectionBinder; }
 
-		public ICommandBinding Bind<TSignal>() => Bind(typeof(TSignal));
-		public ICommandBinding Bind(Type signalType)
+		public ICommandBinding Bind<TSignal>()
 		{
+			var signalType = typeof(TSignal);
 			if (bindings.TryGetValue(signalType, out var binding)) return binding;
 			(injectionBinder.GetBinding(signalType) ?? injectionBinder.Bind(signalType)).ToSingleton();
 			binding = bindings[signalType] = new CommandBinding { signal = (BaseSignal)injectionBinder.GetInstance(signalType) };

@@ -1,12 +1,11 @@
 // Stand-in for StrangeIoC contexts and views.
-// Context: owns an injectionBinder and a commandBinder. Start() (called by the constructor unless
-// autoStartup is false) runs, in order: addCoreComponents() (binds IContext, IInjectionBinder and
-// ICommandBinder to this context's objects), mapBindings() (override: bind the program's classes,
+// Context: owns an injectionBinder and a commandBinder. The constructor binds IInjectionBinder and
+// ICommandBinder to them, then runs, in order: mapBindings() (override: bind the program's classes,
 // signals and commands), postBindings() (override: work after all bindings exist) and Launch()
 // (override: dispatch the start signal). A program's context derives from Context and overrides
 // these hooks; its ContextView subclass creates it in Awake (`context = new MyContext(this);`).
-// Launch runs inside the constructor when autoStartup is true, so make the context once the scene's
-// objects exist (e.g. in the ContextView's Awake when it is created last, or in its Start).
+// Launch runs inside the constructor, so make the context once the scene's objects exist (e.g. in
+// the ContextView's Awake when it is created last, or in its Start).
 // ContextView: the MonoBehaviour that holds `context`. View: a MonoBehaviour that injects itself
 // from the context of its nearest ContextView (a parent, else any in the scene) in Awake, or in
 // Start if no context existed at Awake; a context also injects, before Launch, the views already in
@@ -24,8 +23,6 @@ namespace strange.extensions.context.api
 {
 	public interface IContext
 	{
-		IContext Start();
-		void Launch();
 		/// <summary>Injects a view from this context.</summary>
 		void AddView(object view);
 	}
@@ -35,36 +32,24 @@ namespace strange.extensions.context.impl
 {
 	public class Context : IContext
 	{
-		public Context(object view, bool autoStartup = true)
+		public Context(object view)
 		{
 			contextView = view;
 			injectionBinder = new InjectionBinder();
 			commandBinder = new CommandBinder(injectionBinder);
-			if (autoStartup) Start();
+			injectionBinder.Bind<IInjectionBinder>().ToValue(injectionBinder);
+			injectionBinder.Bind<ICommandBinder>().ToValue(commandBinder);
+			mapBindings();
+			postBindings();
+			foreach (var sceneView in Object.FindObjectsOfType<View>())
+				if (!sceneView.registeredWithContext) sceneView.Register(this);
+			Launch();
 		}
 
 		/// <summary>The ContextView (or other object) this context was made for.</summary>
 		public object contextView { get; }
 		public IInjectionBinder injectionBinder { get; }
 		public ICommandBinder commandBinder { get; }
-
-		public virtual IContext Start()
-		{
-			addCoreComponents();
-			mapBindings();
-			postBindings();
-			foreach (var view in Object.FindObjectsOfType<View>())
-				if (!view.registeredWithContext) view.Register(this);
-			Launch();
-			return this;
-		}
-
-		protected virtual void addCoreComponents()
-		{
-			injectionBinder.Bind<IContext>().ToValue(this);
-			injectionBinder.Bind<IInjectionBinder>().ToValue(injectionBinder);
-			injectionBinder.Bind<ICommandBinder>().ToValue(commandBinder);
-		}
 
 		protected virtual void mapBindings() { }
 		protected virtual void postBindings() { }

@@ -1,7 +1,7 @@
 // Stand-in for the StrangeIoC injector: the global [Inject]/[Inject(name)], [PostConstruct] and
 // [Implements] attributes, IInjectionBinder/IInjectionBinding/IInjector and their implementation.
-// Bind<T>() (or Bind(Type)) makes a binding; .To<C>()/.To(Type) picks the class to create (a new
-// instance per request), .To(object)/.ToValue(v) a ready object, .ToSingleton() one lazily created
+// Bind<T>() (or Bind(Type)) makes a binding; .To<C>() picks the class to create (a new instance per
+// request), .ToValue(v) a ready object, .ToSingleton() one lazily created
 // instance, .ToName(n) a name (string or enum value). A later binding of the same key and name
 // replaces the earlier one. Values and singletons are injected once, on their first request; new
 // instances on each. Injection fills public properties marked [Inject] (inherited ones too; of an
@@ -39,8 +39,6 @@ namespace strange.extensions.injector.api
 	public interface IInjectionBinding
 	{
 		IInjectionBinding To<T>();
-		IInjectionBinding To(Type type);
-		IInjectionBinding To(object value);
 		IInjectionBinding ToValue(object value);
 		IInjectionBinding ToSingleton();
 		IInjectionBinding ToName(object name);
@@ -51,8 +49,7 @@ namespace strange.extensions.injector.api
 		IInjector injector { get; }
 		IInjectionBinding Bind<T>();
 		IInjectionBinding Bind(Type key);
-		void Unbind<T>(object name = null);
-		void Unbind(Type key, object name = null);
+		void Unbind<T>();
 		IInjectionBinding GetBinding(Type key, object name = null);
 		T GetInstance<T>();
 		T GetInstance<T>(object name);
@@ -76,11 +73,9 @@ namespace strange.extensions.injector.impl
 
 		public InjectionBinding(Type key) { this.key = key; type = key; }
 
-		public object key { get; }
+		public Type key { get; }
 		public object name { get; private set; }
-		public IInjectionBinding To<T>() => To(typeof(T));
-		public IInjectionBinding To(Type type) { this.type = type; return this; }
-		public IInjectionBinding To(object value) => value is Type t ? To(t) : ToValue(value);
+		public IInjectionBinding To<T>() { type = typeof(T); return this; }
 		public IInjectionBinding ToValue(object value) { this.value = value; type = value?.GetType(); return this; }
 		public IInjectionBinding ToSingleton() { singleton = true; return this; }
 		public IInjectionBinding ToName(object name) { this.name = name; return this; }
@@ -102,10 +97,9 @@ namespace strange.extensions.injector.impl
 			return binding;
 		}
 
-		public void Unbind<T>(object name = null) => Unbind(typeof(T), name);
-		public void Unbind(Type key, object name = null) => bindings.RemoveAll(b => Matches(b, key, name));
+		public void Unbind<T>() => bindings.RemoveAll(b => Matches(b, typeof(T), null));
 
-		static bool Matches(InjectionBinding b, Type key, object name) => (Type)b.key == key && Equals(b.name, name);
+		static bool Matches(InjectionBinding b, Type key, object name) => b.key == key && Equals(b.name, name);
 
 		public IInjectionBinding GetBinding(Type key, object name = null) => bindings.LastOrDefault(b => Matches(b, key, name));
 

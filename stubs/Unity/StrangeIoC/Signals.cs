@@ -1,6 +1,6 @@
 // Stand-in for StrangeIoC signals: Signal, Signal<T>, Signal<T,U>. Listeners run in the order they
-// were added, then the commands bound to the signal through a command binder. AddListener adds even a listener already there (it then runs
-// twice); TryAddListener adds it only if it is not there yet.
+// were added, then the commands bound to the signal through a command binder. AddListener adds even
+// a listener already there (it then runs twice); TryAddListener adds it only if it is not there yet.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -11,7 +11,7 @@ namespace UnifiedNotifications
 {
 	public class LocalNotification
 	{
-		readonly Dictionary<Type, object> extensions = new Dictionary<Type, object>();
+		NotificationExtensionAndroid android;
 
 		public string id { get; internal set; }
 		public DateTime fireDate { get; internal set; }
@@ -24,9 +24,8 @@ namespace UnifiedNotifications
 		/// create makes them when missing, else null is returned.</summary>
 		public T GetExtension<T>(bool create) where T : class
 		{
-			if (!extensions.TryGetValue(typeof(T), out var extension) && create && typeof(T) == typeof(INotificationExtensionAndroid))
-				extensions[typeof(T)] = extension = new NotificationExtensionAndroid();
-			return extension as T;
+			if (create) android ??= new NotificationExtensionAndroid();
+			return android as T;
 		}
 	}
 

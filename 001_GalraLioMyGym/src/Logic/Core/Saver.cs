@@ -57,10 +57,6 @@ namespace GalraLio.MyGym.Logic.Core
 		/// </summary>
 		public void Register(IPersistent persistent)
 		{
-			if (persistents.Contains(persistent))
-			{
-				return;
-			}
 			persistents.Add(persistent);
 			if (isLoaded)
 			{

@@ -16,19 +16,9 @@ namespace GalraLio.MyGym.Logic.FacadesBase
 		[Inject]
 		public ISaver Saver { get; set; }
 
-		private bool constructed;
-
-		/// <summary>
-		/// Runs after each injection; only the first one registers and starts the component.
-		/// </summary>
 		[PostConstruct]
 		public void Construct()
 		{
-			if (constructed)
-			{
-				return;
-			}
-			constructed = true;
 			LogicGuard.Register(this);
 			var persistent = this as IPersistent;
 			if (persistent != null)

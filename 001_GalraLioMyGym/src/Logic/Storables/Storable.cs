@@ -38,16 +38,6 @@ namespace GalraLio.MyGym.Logic.Storables
 			return Name;
 		}
 
-		public static bool operator ==(StorableType a, StorableType b)
-		{
-			return ReferenceEquals(a, null) ? ReferenceEquals(b, null) : a.Equals(b);
-		}
-
-		public static bool operator !=(StorableType a, StorableType b)
-		{
-			return !(a == b);
-		}
-
 		private class StorableTypeConverter : JsonConverter<StorableType>
 		{
 			public override void WriteJson(JsonWriter writer, StorableType value, JsonSerializer serializer)

@@ -41,8 +41,6 @@ namespace GalraLio.MyGym.View.UI
         {
             public string header, message, okText, cancelText;
             public Action ok, cancel;
-            public IconType icon;
-            public IPersonView speaker;
         }
 
         private readonly Queue<Dialog> queue = new Queue<Dialog>();
@@ -51,18 +49,18 @@ namespace GalraLio.MyGym.View.UI
         public bool IsShown => current != null;
         public string Header => current?.header;
         public string Message => current?.message;
-        public IconType Icon => current?.icon ?? IconType.Default;
-        public IPersonView Speaker => current?.speaker;
         public int QueuedCount => queue.Count;
 
         public void QueueModalConfirmMessage(string header, string message, Action okAction, string okText,
             Action cancelAction, string cancelText, IconType icon = IconType.Default)
         {
-            Enqueue(new Dialog
+            queue.Enqueue(new Dialog
             {
                 header = header, message = message, ok = okAction, okText = okText,
-                cancel = cancelAction, cancelText = cancelText, icon = icon
+                cancel = cancelAction, cancelText = cancelText
             });
+            if (current == null)
+                ShowNext();
         }
 
         public Task<bool> QueueModalConfirmMessageAsync(string header, string message, bool showCancel, string okText,
@@ -87,20 +85,7 @@ namespace GalraLio.MyGym.View.UI
         /// </summary>
         public Task AskAsGymPerson(string messageId, IPersonView person)
         {
-            var answer = new TaskCompletionSource<bool>();
-            Enqueue(new Dialog
-            {
-                header = string.Empty, message = Loc.Get(messageId), okText = Loc.Get("idContinue"),
-                ok = () => answer.SetResult(true), speaker = person
-            });
-            return answer.Task;
-        }
-
-        private void Enqueue(Dialog dialog)
-        {
-            queue.Enqueue(dialog);
-            if (current == null)
-                ShowNext();
+            return QueueModalConfirmMessageAsync(string.Empty, Loc.Get(messageId), false, Loc.Get("idContinue"), null);
         }
 
         private void ShowNext()

@@ -18,8 +18,6 @@ namespace GalraLio.MyGym.View.UI
     {
         public float fadeTime = 0.3f;
 
-        public bool IsShown => gameObject.activeSelf;
-
         public void Show(Action onShown)
         {
             gameObject.SetActive(true);

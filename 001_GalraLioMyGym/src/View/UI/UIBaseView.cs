@@ -29,8 +29,6 @@ namespace GalraLio.MyGym.View.UI
 
         public bool IsShown => gameObject.activeSelf;
 
-        public bool CanClose => !closePrevented;
-
         protected virtual void Awake()
         {
             var close = genericView.GetTransform("btnClose", false);
@@ -65,7 +63,7 @@ namespace GalraLio.MyGym.View.UI
         /// </summary>
         public void Close()
         {
-            if (CanClose) Hide();
+            if (!closePrevented) Hide();
         }
 
         protected void PreventWindowClose(bool prevent)

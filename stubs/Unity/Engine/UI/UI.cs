@@ -29,9 +29,8 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		[SerializeField] float m_Value;
-		public float minValue = 0f, maxValue = 1f;
-		/// <summary>Kept within [minValue, maxValue].</summary>
-		public float value { get => m_Value; set => m_Value = Mathf.Clamp(value, minValue, maxValue); }
+		/// <summary>Kept within [0, 1].</summary>
+		public float value { get => m_Value; set => m_Value = Mathf.Clamp01(value); }
 	}
 
 	public class InputField : Selectable

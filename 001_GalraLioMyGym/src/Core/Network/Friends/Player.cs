@@ -5,6 +5,5 @@ namespace GalraLio.MyGym.Core.Network.Friends
     /// </summary>
     public class Player
     {
-        public string Id { get; set; }
     }
 }

@@ -5,6 +5,5 @@ namespace GalraLio.MyGym.Data.Person.Info
 	/// </summary>
 	public interface IPersonTrainerInfo
 	{
-		int id { get; }
 	}
 }

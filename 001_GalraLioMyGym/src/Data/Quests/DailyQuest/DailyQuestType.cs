@@ -14,6 +14,5 @@ namespace GalraLio.MyGym.Data.Quests.DailyQuest
 	/// </summary>
 	public class DailyQuestData
 	{
-		public DailyQuestType type;
 	}
 }

@@ -65,17 +65,10 @@ namespace GalraLio.MyGym.Logic.Shop.Items
 	}
 
 	/// <summary>
-	/// Locked until the gym is expanded to Level.
+	/// Locked until the gym is expanded to the item's level.
 	/// </summary>
 	public class GymExpandLock : ILock
 	{
-		public GymExpandLock(int level)
-		{
-			Level = level;
-		}
-
-		public int Level { get; private set; }
-
 		public bool IsLocked
 		{
 			get { return true; }
@@ -184,7 +177,7 @@ namespace GalraLio.MyGym.Logic.Shop.Items
 			var gym = RoomManager.Get(RoomType.FitnessRoom);
 			if ((gym != null ? gym.ExpandLevel : 0) < GymExpandLevel)
 			{
-				return new GymExpandLock(GymExpandLevel);
+				return new GymExpandLock();
 			}
 			var cooldown = Cooldown;
 			return cooldown != null ? (ILock)new CooldownLock(cooldown) : new NoLock();

@@ -31,8 +31,6 @@ namespace GalraLio.MyGym.View.UI.GlobalView
             get { return infoProvider; }
             set
             {
-                if (infoProvider != null)
-                    infoProvider.TemplateChanged -= OnTemplateChanged;
                 infoProvider = value;
                 infoProvider.TemplateChanged += OnTemplateChanged;
                 infoProvider.Refresh();

@@ -55,7 +55,5 @@ namespace GalraLio.MyGym.View.UI.OverheadUI
         }
 
         private bool frontIcon;
-
-        public Vector3 WorldPosition => worldPositionProvider?.GetWorldPosition() ?? transform.position;
     }
 }

@@ -20,11 +20,6 @@ namespace GalraLio.MyGym.View.UI.OverheadUI
 
         public string Text { get; private set; }
 
-        /// <summary>
-        /// Elapsed fraction, 0 to 1.
-        /// </summary>
-        public float Progress { get; private set; }
-
         public void SetData(ITimedProcess process, Action onComplete)
         {
             this.process = process;
@@ -42,7 +37,6 @@ namespace GalraLio.MyGym.View.UI.OverheadUI
         {
             var left = process.TimeLeft;
             Text = PrintHelper.GetTimeString(left);
-            Progress = 1 - left / process.TotalTime;
             if (left > 0)
                 return;
 

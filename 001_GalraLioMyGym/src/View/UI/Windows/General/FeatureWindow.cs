@@ -1,4 +1,4 @@
-using System;
+using GalraLio.Shared.Utils;
 using UnityEngine;
 
 namespace GalraLio.MyGym.View.UI.Windows.General
@@ -17,7 +17,7 @@ namespace GalraLio.MyGym.View.UI.Windows.General
 
         public bool IsComingSoon { get; private set; }
 
-        public override WindowType Type => (WindowType)Activator.CreateInstance(System.Type.GetType(windowType, true));
+        public override WindowType Type => TypeHelper.CreateInstanceOf<WindowType>(windowType);
 
         public override void Show(object options)
         {

@@ -4,7 +4,7 @@ using UnityEngine;
 namespace GalraLio.MyGym.View.Actors
 {
     /// <summary>
-    /// Scene object of a person: carries its id and the overhead icon handed to it.
+    /// Scene object of a person: carries its id and pins the overhead icon handed to it above itself.
     /// </summary>
     public class CharacterActor : MonoBehaviour, ICharacterActor
     {
@@ -13,14 +13,11 @@ namespace GalraLio.MyGym.View.Actors
 
         public int id => personId;
 
-        public OverheadUIIcon OverheadIcon { get; private set; }
-
         public void SetOverheadUIIcon<T>(OverheadIconInstanceHolder<T> holder, bool show) where T : Component
         {
-            OverheadIcon = holder.icon;
             // Read once: the actor is expected to stand still while the icon is up.
-            OverheadIcon.worldPositionProvider = new FixedWorldPositionProvider(transform.position + Vector3.up * overheadHeight);
-            OverheadIcon.gameObject.SetActive(show);
+            holder.icon.worldPositionProvider = new FixedWorldPositionProvider(transform.position + Vector3.up * overheadHeight);
+            holder.icon.gameObject.SetActive(show);
         }
     }
 }
