@@ -22,13 +22,16 @@ public class AdsAnalyticsPlatformTests
 	[Fact]
 	public void RewardedVideoPaysItsCallbackOnTheLoopThread()
 	{
-		var ads = GameRun.Start(StoppedServer(), RuntimePlatform.Android).Binder.GetInstance<LogicAdvertisements>();
+		var binder = GameRun.Start(StoppedServer(), RuntimePlatform.Android).Binder;
+		var ads = binder.GetInstance<LogicAdvertisements>();
 		Assert.True(GameRun.Logged("Appodeal: initialized with key 'APPODEAL_APP_KEY'"));
 		var loop = Thread.CurrentThread;
 		bool? watched = null;
 		Thread paidOn = null;
 
 		Assert.True(ads.ShowRewardedVideo(result => { watched = result; paidOn = Thread.CurrentThread; }, Placement));
+		// The loaded interstitial is not available while the video is on screen.
+		Assert.False(binder.GetInstance<IAdvertisementNetwork>().IsInterstitialAvailable(Placement));
 		Assert.True(GameRun.RunUntil(() => watched != null));
 		Assert.True(watched);
 		Assert.Same(loop, paidOn);
@@ -69,6 +72,7 @@ public class AdsAnalyticsPlatformTests
 		var network = view.Binder.GetInstance<IAdvertisementNetwork>();
 
 		Assert.True(network.ShowInterstitial(null));
+		Assert.False(network.IsRewardedVideoAvailable(Placement)); // loaded, but an ad is on screen
 		Assert.True(GameRun.RunUntil(() => tutorial.IsAnyTutorialRunning && network.IsInterstitialAvailable(null)));
 		Assert.False(network.ShowInterstitial(null));
 		Assert.Single(GameRun.Log.FindAll(line => line == "Interstitial was shown."));

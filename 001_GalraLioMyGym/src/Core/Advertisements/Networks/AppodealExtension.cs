@@ -109,9 +109,9 @@ namespace GalraLio.MyGym.Core.Advertisements.Networks
 
         public bool IsRewardedVideoAvailable(string placement)
         {
-            return _init && NotShowing && Appodeal.isLoaded(Appodeal.REWARDED_VIDEO) && string.IsNullOrEmpty(placement)
+            return _init && NotShowing && Appodeal.isLoaded(Appodeal.REWARDED_VIDEO) && (string.IsNullOrEmpty(placement)
                      ? Appodeal.canShow(Appodeal.REWARDED_VIDEO)
-                     : Appodeal.canShow(Appodeal.REWARDED_VIDEO, placement);
+                     : Appodeal.canShow(Appodeal.REWARDED_VIDEO, placement));
         }
 
         public void RequestInterstitial()
@@ -124,9 +124,9 @@ namespace GalraLio.MyGym.Core.Advertisements.Networks
 
         public bool IsInterstitialAvailable(string placement)
         {
-            return _init && NotShowing && Appodeal.isLoaded(Appodeal.INTERSTITIAL) && string.IsNullOrEmpty(placement)
+            return _init && NotShowing && Appodeal.isLoaded(Appodeal.INTERSTITIAL) && (string.IsNullOrEmpty(placement)
                         ? Appodeal.canShow(Appodeal.INTERSTITIAL)
-                        : Appodeal.canShow(Appodeal.INTERSTITIAL, placement);
+                        : Appodeal.canShow(Appodeal.INTERSTITIAL, placement));
         }
 
         public bool ShowInterstitial(string placement)
