@@ -27,6 +27,7 @@ public class CoreServicesTests : IDisposable
 	[Implements] public class Tick : Signal { }
 	[Implements] public class StartA : Signal { }
 	[Implements] public class StartB : Signal { }
+	[Implements] public class StartC : Signal { }
 	public class NoSuchSettings : ScriptableObject { }
 
 	class FixedTime : ITime
@@ -181,8 +182,10 @@ public class CoreServicesTests : IDisposable
 		var released = 0;
 		view.Binder.GetInstance<StartA>().AddListener(() => started.Add("A"));
 		view.Binder.GetInstance<StartB>().AddListener(() => started.Add("B"));
+		view.Binder.GetInstance<StartC>().AddListener(() => started.Add("C"));
 		view.Binder.GetInstance<GameContext.StartupSignal>().AddListener(() => released++);
-		flow.Bind(typeof(StartB), "B", "B ready", flow.Bind(typeof(StartA), "A", "A ready"));
+		var a = flow.Bind(typeof(StartA), "A", "A ready");
+		flow.Bind(typeof(StartC), "C", "C ready", a, flow.Bind(typeof(StartB), "B", "B ready", a));
 
 		channel.Dispatch("B");
 		Assert.Empty(started);
@@ -190,10 +193,12 @@ public class CoreServicesTests : IDisposable
 		channel.Dispatch("A");
 		Assert.Equal(new[] { "A" }, started);
 		channel.Dispatch("A ready");
-		Assert.Equal(new[] { "A", "B" }, started);
+		Assert.Equal(new[] { "A", "B" }, started); // C waits for B too
+		channel.Dispatch("B ready");
+		Assert.Equal(new[] { "A", "B", "C" }, started);
 		Assert.Equal(0, released);
-		channel.Dispatch("B ready");
-		channel.Dispatch("B ready");
+		channel.Dispatch("C ready");
+		channel.Dispatch("C ready");
 		Assert.Equal(1, released);
 	}
 

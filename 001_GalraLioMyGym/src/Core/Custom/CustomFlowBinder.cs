@@ -6,7 +6,7 @@ namespace GalraLio.MyGym.Core.Custom
 {
     /// <summary>
     /// The modules CustomFlowCommand runs. A module starts (its Emitter is dispatched) on its
-    /// start key once a module it depends on is ready, and reports ready with its ready key;
+    /// start key once every module it depends on is ready, and reports ready with its ready key;
     /// releaseEmitterType is dispatched when every module is ready.
     /// </summary>
     public class CustomFlowBinder

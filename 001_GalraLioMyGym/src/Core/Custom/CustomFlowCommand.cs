@@ -45,7 +45,7 @@ namespace GalraLio.MyGym.Core.Custom
                 foreach (var nextModuleKeyValuePair in nextModules)
                 {
                     var nextModule = nextModuleKeyValuePair.Value;
-                    if (FlowBinder.Modules.Any(entry => nextModule.IsSet(entry.Value.Id) && entry.Value.Ready))
+                    if (!FlowBinder.Modules.Any(entry => nextModule.IsSet(entry.Value.Id) && !entry.Value.Ready))
                     {
                         nextModule.HasStart = true;
                         (injectionBinder.GetInstance(nextModule.Emitter) as Signal)?.Dispatch();
