@@ -29,6 +29,7 @@ using GalraLio.MyGym.Logic.Shop.Items;
 using GalraLio.MyGym.Logic.SportAgency.Facade;
 using GalraLio.MyGym.Logic.Storables;
 using GalraLio.MyGym.Logic.Tutorial;
+using GalraLio.MyGym.Presentation.Base;
 using GalraLio.MyGym.Presentation.Openers;
 using GalraLio.MyGym.View.CameraHelpers;
 using GalraLio.MyGym.View.UI;
@@ -139,6 +140,9 @@ public class CityTests : IDisposable
 			room.expandEndTime = DateTime.UtcNow;
 			Assert.Equal(Loc.Get("idCompleted"), unlocking.Text);
 		}
+		// A click goes to the club unless it is locked.
+		EngineHost.Click(sign.gameObject);
+		Assert.Equal(template != typeof(LockedZone), GameRun.RunUntil(() => UnityEngine.Object.FindObjectOfType<BasePresenter>().clubInteractionProvider.activeRoomName == "SportClub", 2));
 	}
 
 	[Theory]

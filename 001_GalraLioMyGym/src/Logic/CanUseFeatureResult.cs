@@ -11,7 +11,6 @@ namespace GalraLio.MyGym.Logic
 			CanUse,
 			Success,
 			NotUsed,
-			Unlocked,
 			AvailableForUnlock,
 			Pending,
 			LockedNeededLevel,

@@ -405,15 +405,15 @@ namespace GalraLio.MyGym.View.UI.GlobalView.Zones
             // "unlockXMessage", with the required level as the format argument.
             var roomName = RoomManager.GetRoomNameOfType(RoomType.SportClub);
             var resultType = FeatureAvailable.Type;
-            // Both Unlocked and LockedNeededLevel show the locked view; AvailableForUnlock and
-            // Pending instead try to move to the room, and any other result does nothing.
-            if (resultType == CanUseFeatureResult.ResultType.Unlocked || resultType == CanUseFeatureResult.ResultType.LockedNeededLevel)
+            // LockedNeededLevel shows the locked view; CanUse, AvailableForUnlock and Pending
+            // instead try to move to the room, and any other result does nothing.
+            if (resultType == CanUseFeatureResult.ResultType.LockedNeededLevel)
             {
                 UnityEngine.Object.FindObjectOfType<Presenters.RoomsPresenterBase>()
                     .GetRoomOfType(RoomType.SportClub)
                     .ShowLockedView(Loc.Get($"unlock{roomName}Message", FeatureAvailable.Level));
             }
-            else if (resultType == CanUseFeatureResult.ResultType.AvailableForUnlock || resultType == CanUseFeatureResult.ResultType.Pending)
+            else if (resultType == CanUseFeatureResult.ResultType.CanUse || resultType == CanUseFeatureResult.ResultType.AvailableForUnlock || resultType == CanUseFeatureResult.ResultType.Pending)
             {
                 RoomManager.TryTransitTo(RoomType.SportClub);
             }
