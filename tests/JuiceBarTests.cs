@@ -58,9 +58,10 @@ public class JuiceBarTests
 	public void PriceInAnUnknownCurrencyFallsBackToCoinsWithTheErrorLogged()
 	{
 		lock (GameRun.Log) GameRun.Log.Clear();
-		var config = Configure("[{\"id\":301,\"price\":{\"currency\":\"Gems\",\"amount\":40}}]");
+		// Floor 999 inherits from the default shop, which has no such floor: it is dropped.
+		var config = Configure("[{\"id\":999,\"inheritFromDefaultShop\":true},{\"id\":301,\"price\":{\"currency\":\"Gems\",\"amount\":40}}]");
 
-		Assert.Equal("40 Coins", config.FloorsShop[0].PriceConfig.Price.ToString());
+		Assert.Equal("40 Coins", Assert.Single(config.FloorsShop).PriceConfig.Price.ToString());
 		lock (GameRun.Log) Assert.Contains("Gems", Assert.Single(GameRun.Log));
 	}
 }

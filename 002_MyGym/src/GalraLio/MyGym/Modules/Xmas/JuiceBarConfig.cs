@@ -36,8 +36,8 @@ namespace GalraLio.MyGym.Modules.Xmas
         }
 
         /// <summary>
-        /// Replaces each inheriting entry with the first default floor that has the same Id. Count
-        /// and order are kept.
+        /// Replaces each inheriting entry with the first default floor that has the same Id; an
+        /// inheriting entry whose Id the default table lacks is dropped. Order is kept.
         /// </summary>
         private void PostProcessFloors()
         {
@@ -47,7 +47,11 @@ namespace GalraLio.MyGym.Modules.Xmas
             {
                 if (shopConfig.InheritFromDefaultShop )
                 {
-                    floorsList.Add(DataTables.FloorShop.FirstOrDefault(config => config.Id == shopConfig.Id));
+                    var inherited = DataTables.FloorShop.FirstOrDefault(config => config.Id == shopConfig.Id);
+                    if (inherited != null)
+                    {
+                        floorsList.Add(inherited);
+                    }
                 }
                 else
                 {
