@@ -166,6 +166,33 @@ public class ViewsTests
 		Assert.Equal((home.transform, false), (character.transform.parent, character.activeSelf));
 	}
 
+	[Fact]
+	public void BodyPartsWithoutTexturesOrWithABadMeshIndexLeaveNothingBehind()
+	{
+		EngineHost.Reset();
+		var home = new GameObject("Home");
+		var character = Child(home, "", typeof(CharacterBodyController));
+		GameObject[] Meshes(string name, int count) => Enumerable.Range(0, count).Select(m => Child(home, $"{name}{m}", typeof(SkinnedMeshRenderer))).ToArray();
+		// Head: textured; torso: no textures; legs: mesh 1 exists in the first set only.
+		var setup = new RuntimeCharacterSetupData
+		{
+			csd = new CharacterSetupData { bodyParts = new[] { 0, 1, 2 }.Select(_ => new CharacterSetupData.BodyPart { baseMaterials = new[] { new Material() }, clothMaterialParameterName = "C" }).ToArray() },
+			bodyParts = new[]
+			{
+				new RuntimeCharacterSetupData.RuntimeBodyPartData { partSets = new[] { Meshes("head", 2), Meshes("head", 2) }, partTextures = new[] { new Texture2D(1, 1) } },
+				new RuntimeCharacterSetupData.RuntimeBodyPartData { partSets = new[] { Meshes("torso", 2), Meshes("torso", 2) } },
+				new RuntimeCharacterSetupData.RuntimeBodyPartData { partSets = new[] { Meshes("legs", 2), Meshes("legs", 1) } },
+			},
+		};
+		var body = character.GetComponent<CharacterBodyController>();
+		void Customize() => body.Customize(setup, new PersonAppearance { bodyParts = new[] { 0, 1, 2 }.Select(_ => new PersonAppearance.BodyPart { meshIdx = 1 }).ToArray() });
+		Customize();
+		EngineHost.Frame(0.01f);
+		Assert.Equal("head1 head1 torso1:no texture torso1:no texture", string.Join(" ", character.GetComponentsInChildren<SkinnedMeshRenderer>(true)
+			.Select(r => r.name + (r.propertyBlock?.GetTexture("C") == null ? ":no texture" : ""))));
+		Customize(); // the null legs group is skipped
+	}
+
 	[Theory]
 	[InlineData(M.NoAd, "btnClose txtNoAds")]
 	[InlineData(M.WatchAd, "btnWatchAd:True btnClose")]

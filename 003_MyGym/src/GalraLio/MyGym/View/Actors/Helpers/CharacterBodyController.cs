@@ -55,7 +55,7 @@ public class CharacterBodyController : MonoBehaviour
         {
             // Update body parts
             {
-                int numHeads = bodyParts[0].Length;
+                int numHeads = bodyParts[0]?.Length ?? 0;
 
                 for (int i = 0; i < numHeads; i++)
                 {
@@ -78,7 +78,7 @@ public class CharacterBodyController : MonoBehaviour
             }
             {
                 // Update torso
-                int numTorsos = bodyParts[1].Length;
+                int numTorsos = bodyParts[1]?.Length ?? 0;
 
                 for (int i = 0; i < numTorsos; i++)
                 {
@@ -99,7 +99,7 @@ public class CharacterBodyController : MonoBehaviour
             }
             {
                 // Update legs
-                int numLegs = bodyParts[2].Length;
+                int numLegs = bodyParts[2]?.Length ?? 0;
 
                 for (int i = 0; i < numLegs; i++)
                 {
@@ -426,10 +426,13 @@ public class CharacterBodyController : MonoBehaviour
             for (int i = 0; i < numVariations; i++)
             {
                 // Checked for each variation set because sets may have different lengths. One bad
-                // set aborts the whole group, and the caller stores null for it.
+                // set aborts the whole group: the variations already made are destroyed, and the
+                // caller stores null for it.
                 if (bodyPartAppearance.meshIdx < 0 || bodyPartAppearance.meshIdx >= bodyPartSetup.partSets[i].Length)
                 {
                     Debug.LogError($"Mesh idx {bodyPartAppearance.meshIdx} is out of range (size: {bodyPartSetup.partSets[i].Length}).");
+                    foreach (var made in bodyPartVariations.Where(variation => variation != null))
+                        Destroy(made);
                     return null;
                 }
                 
@@ -437,12 +440,13 @@ public class CharacterBodyController : MonoBehaviour
                 if (bodyPartPrefab != null)
                 {
                     Material usedMaterial = null;
+                    // The shared block is cleared for every part, also one without textures.
+                    commonMaterialPropertyBlock.Clear();
                     if (bodyPartSetup.partTextures != null && bodyPartSetup.partTextures.Length > 0 &&
                         bodyPart.baseMaterials != null && bodyPart.baseMaterials.Length > 0)
                     {
                         // Same material rule as UpdateBodyPartVariation, applied while the objects
                         // are being created.
-                        commonMaterialPropertyBlock.Clear();
 
                         // Setup material
                         usedMaterial = bodyPart.baseMaterials[(int) appearance.race];
