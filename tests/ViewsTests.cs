@@ -54,6 +54,9 @@ public class ViewsTests
 			(int)Find<ParticleSystem>().emission.rateOverTime.Evaluate(0), Find<ParticleSystem>().GetComponent<Renderer>().sharedMaterial.name));
 		var coins = GameObject.Find("CoinsGoal");
 		Assert.True(GameRun.RunUntil(() => coins.GetComponent<RewardGoal>().PunchCount == 10 && Find<FlyingRewardItem>() == null, 3));
+		var completed = false;
+		game.GetInstance<IVisualRewarder>().GiveRewardWithParticles(new RewardOptions { Reward = Coins(0), Particles = at }, _ => completed = true);
+		Assert.True(completed); // no icon to fly: completed at once
 
 		game.GetInstance<IVisualRewarder>().ShowRewardsPopup(Vector3.zero, Coins(7), Coins(3));
 		EngineHost.Advance(0.75f);

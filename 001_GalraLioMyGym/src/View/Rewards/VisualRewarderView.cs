@@ -51,10 +51,10 @@ namespace GalraLio.MyGym.View.Rewards
             // that accepts the reward is used instead.
             if(goal == null || !goal.gameObject.activeInHierarchy)
                 goal = hiddenGoals.FirstOrDefault(rewardGoal => rewardGoal.CanAccept(reward));
-            if(goal == null)
+            if(goal == null || visuals.ParticlesCount <= 0)
             {
-                // With no accepting goal, the callback still runs at once so callers never wait on
-                // an animation that won't happen.
+                // With no accepting goal or nothing to fly, the callback still runs at once so
+                // callers never wait on an animation that won't happen.
                 onCompleted?.Invoke(options);
                 return;
             }
