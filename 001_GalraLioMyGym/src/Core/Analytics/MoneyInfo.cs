@@ -23,7 +23,7 @@ namespace GalraLio.MyGym.Core.Analytics {
 		}
 
 		public override string ToString() {
-			return string.Format(string.Format("{0} : {1}", itemType, itemId));
+			return string.Format("{0} : {1}", itemType, itemId);
 		}
 	}
 }

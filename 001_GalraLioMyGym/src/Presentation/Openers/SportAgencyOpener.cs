@@ -73,8 +73,7 @@ namespace GalraLio.MyGym.Presentation.Openers
                 Debug.LogWarningFormat("{0}: Missing Overhead UI Icon prefab.", GetType().Name);
             }
 
-            // Listeners are added every time this runs, and only the level-up listener is removed
-            // in OnDestroy.
+            // Listeners are added every time this runs, and removed in OnDestroy.
             LevelUpSignal.AddListener(OnLevelUp);
             LogicSportAgency.onRoomSizeUpdated += OnRoomUpdated;
         }
@@ -145,6 +144,7 @@ namespace GalraLio.MyGym.Presentation.Openers
             base.OnDestroy();
 
             LevelUpSignal?.RemoveListener(OnLevelUp);
+            if (LogicSportAgency != null) LogicSportAgency.onRoomSizeUpdated -= OnRoomUpdated;
         }
     }
 }

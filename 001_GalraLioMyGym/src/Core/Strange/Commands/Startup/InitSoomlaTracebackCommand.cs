@@ -48,12 +48,12 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 		{
 			var deviceId = SystemInfo.deviceUniqueIdentifier;
 
-			// The unsupported identifier is still returned, so callers get a non-empty string.
+			// The unsupported identifier is returned as null, so no shared placeholder becomes the user id.
 			Debug.Log(deviceId != SystemInfo.unsupportedIdentifier
 				? string.Format("Got valid Device ID ({0}), will use it...", deviceId)
 				: "No Unique Device ID available...");
 
-			return deviceId;
+			return deviceId != SystemInfo.unsupportedIdentifier ? deviceId : null;
 		}
 
 		private static async Task<string> GetAdvertisingIdAsync()
