@@ -17,12 +17,9 @@ namespace GalraLio.MyGym.Core.PlatformSpecific
 		/// </summary>
 		public static List<PermissionInfo> GetPermissionsState(string[] neededPermissions)
 		{
-			var result = neededPermissions
+			return neededPermissions
 					.Select(n => new PermissionInfo {name = n, granted = AndroidPermissionsManager.IsPermissionGranted(n)})
-					.ToList()
-			;
-
-			return result;
+					.ToList();
 		}
 
 		public static async Task<List<PermissionInfo>> RequestPermissionsAsync(List<PermissionInfo> permissions, int checkDelayPauseMs = 100)

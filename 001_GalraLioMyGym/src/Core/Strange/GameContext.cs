@@ -101,7 +101,7 @@ namespace GalraLio.MyGym.Core.Strange
             injectionBinder.Bind<AppSettings>().ToSingleton();
             injectionBinder.Bind<DebugSettings>().ToSingleton();
             injectionBinder.Bind<InspectorSettings<GameplaySetup>>().ToSingleton();
-            Platform platform = Application.platform == RuntimePlatform.Android ? new AndroidPlatform() : (Platform)new EditorPlatform();
+            Platform platform = Application.platform == RuntimePlatform.Android ? new AndroidPlatform() : new EditorPlatform();
             injectionBinder.Bind<Platform>().ToValue(platform);
             injectionBinder.Bind<IStoreOpener>().ToValue(platform);
             injectionBinder.Bind<IAppodealKeyProvider>().ToValue(platform);

@@ -21,7 +21,7 @@ namespace GalraLio.MyGym.Presentation.Facades
 		public void WarnStorageIsFull(bool showTutorial)
 		{
 			gui.confirmWnd.QueueModalConfirmMessage(Loc.Get("storageHeader"), Loc.Get("storageIsFullMessage"),
-				showTutorial ? () => gui.windows.Show(new StorageWindowType()) : (System.Action)null,
+				showTutorial ? () => gui.windows.Show(new StorageWindowType()) : null,
 				Loc.Get("idContinue"), null, null);
 		}
 	}

@@ -68,7 +68,7 @@ namespace GalraLio.MyGym.View.UI
         {
             var answer = new TaskCompletionSource<bool>();
             QueueModalConfirmMessage(header, message, () => answer.SetResult(true), okText,
-                showCancel ? () => answer.SetResult(false) : (Action)null, cancelText, icon);
+                showCancel ? () => answer.SetResult(false) : null, cancelText, icon);
             return answer.Task;
         }
 

@@ -180,7 +180,7 @@ namespace GalraLio.MyGym.Logic.Shop.Items
 				return new GymExpandLock();
 			}
 			var cooldown = Cooldown;
-			return cooldown != null ? (ILock)new CooldownLock(cooldown) : new NoLock();
+			return cooldown != null ? new CooldownLock(cooldown) : new NoLock();
 		}
 
 		/// <summary>

@@ -30,10 +30,9 @@ namespace GalraLio.MyGym.Core.Network.Requests.Social
         /// </summary>
         protected override object GetRequestData()
         {
-            var data = new LinkAccountRequest {
+            return new LinkAccountRequest {
                 Name = name
             };
-            return data;
         }
     }
     public class LinkAccountRequest

@@ -275,8 +275,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 			{
 				IntPtr version = AndroidJNI.FindClass("android/os/Build$VERSION");
 				IntPtr SDK_INT = AndroidJNI.GetStaticFieldID(version, "SDK_INT", "I");
-				int apiLevel =  AndroidJNI.GetStaticIntField(version, SDK_INT);
-				return apiLevel;
+				return AndroidJNI.GetStaticIntField(version, SDK_INT);
 			}
 			catch (Exception ex)
 			{

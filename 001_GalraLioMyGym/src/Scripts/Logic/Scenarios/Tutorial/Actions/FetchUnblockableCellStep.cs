@@ -19,7 +19,7 @@ namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions
             GameObject unblockableCell = GetCell();
             if (unblockableCell != null)
             {
-                Result.Value = unblockableCell.gameObject;
+                Result.Value = unblockableCell;
                 Finish();
             }
         }

@@ -64,7 +64,7 @@ public class CharacterBodyController : MonoBehaviour
                     {
                         // Head variations are picked by mood, so a mood value of 2 shows
                         // bodyParts[0][2] and hides the rest.
-                        if (i == (int) persAppearance.visibleMood)
+                        if (i == persAppearance.visibleMood)
                         {
                             // Update material properties for active body part
                             UpdateBodyPartVariation(variation, PersonAppearance.BodyPart.PartType.Head);
@@ -72,7 +72,7 @@ public class CharacterBodyController : MonoBehaviour
 
                         // Exactly one variation per group stays active; a null slot from a missing
                         // prefab is skipped and stays hidden.
-                        variation.SetActive(i == (int) persAppearance.visibleMood);
+                        variation.SetActive(i == persAppearance.visibleMood);
                     }
                 }
             }
@@ -87,13 +87,13 @@ public class CharacterBodyController : MonoBehaviour
                     {
                         // Torso and legs share bodyType as the index, so both groups must list
                         // their variations in the same order.
-                        if (i == (int) persAppearance.bodyType)
+                        if (i == persAppearance.bodyType)
                         {
                             // Update material properties for active body part
                             UpdateBodyPartVariation(variation, PersonAppearance.BodyPart.PartType.Torso);
                         }
 
-                        variation.SetActive(i == (int) persAppearance.bodyType);
+                        variation.SetActive(i == persAppearance.bodyType);
                     }
                 }
             }
@@ -106,13 +106,13 @@ public class CharacterBodyController : MonoBehaviour
                     GameObject variation = bodyParts[2][i];
                     if (variation != null)
                     {
-                        if (i == (int) persAppearance.bodyType)
+                        if (i == persAppearance.bodyType)
                         {
                             // Update material properties for active body part
                             UpdateBodyPartVariation(variation, PersonAppearance.BodyPart.PartType.Legs);
                         }
 
-                        variation.SetActive(i == (int) persAppearance.bodyType);
+                        variation.SetActive(i == persAppearance.bodyType);
                     }
                 }
             }
@@ -124,16 +124,16 @@ public class CharacterBodyController : MonoBehaviour
             bodyParts = new GameObject[numBodyParts][];
             // Setup head
             bodyParts[0] = SetupCharacterBodyPartVariationsList(
-                PersonAppearance.BodyPart.PartType.Head, commonMaterialPropertyBlock, (int) persAppearance.visibleMood);
+                PersonAppearance.BodyPart.PartType.Head, commonMaterialPropertyBlock, persAppearance.visibleMood);
 
 
             // Setup torso
             bodyParts[1] = SetupCharacterBodyPartVariationsList(PersonAppearance.BodyPart.PartType.Torso,
-                commonMaterialPropertyBlock, (int) persAppearance.bodyType);
+                commonMaterialPropertyBlock, persAppearance.bodyType);
 
             // Setup legs
             bodyParts[2] = SetupCharacterBodyPartVariationsList(PersonAppearance.BodyPart.PartType.Legs,
-                commonMaterialPropertyBlock, (int) persAppearance.bodyType);
+                commonMaterialPropertyBlock, persAppearance.bodyType);
         }
 
         if (animator != null)
@@ -386,7 +386,7 @@ public class CharacterBodyController : MonoBehaviour
             commonMaterialPropertyBlock.Clear();
 
             // Setup material
-            usedMaterial = bodyPart.baseMaterials[(int) appearance.race];
+            usedMaterial = bodyPart.baseMaterials[appearance.race];
 
             // Setup material property block
             if (bodyPartSetup.partTextures != null && bodyPartAppearance.clothesIdx < bodyPartSetup.partTextures.Length)
@@ -449,7 +449,7 @@ public class CharacterBodyController : MonoBehaviour
                         // are being created.
 
                         // Setup material
-                        usedMaterial = bodyPart.baseMaterials[(int) appearance.race];
+                        usedMaterial = bodyPart.baseMaterials[appearance.race];
 
                         // Setup material property block
                         if (bodyPartSetup.partTextures != null &&
@@ -464,7 +464,7 @@ public class CharacterBodyController : MonoBehaviour
                     }
 
                     GameObject bodyPartVariation = SetupCharacterBodyPart(bodyPartPrefab, usedMaterial,
-                        commonMaterialPropertyBlock != null ? commonMaterialPropertyBlock : null,
+                        commonMaterialPropertyBlock,
                         i == activeVariationIdx);
                     bodyPartVariations[i] = bodyPartVariation;
                 }

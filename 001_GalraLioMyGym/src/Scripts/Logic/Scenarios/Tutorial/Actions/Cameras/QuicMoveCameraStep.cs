@@ -13,7 +13,7 @@ namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.Cameras
 			base.OnEnter();
 
 			// Jumps without animation and keeps the camera's height; only X and Z change.
-			Transform t = (((CameraController)CameraController.instance).gameObject).transform;
+			Transform t = CameraController.instance.gameObject.transform;
 			t.position = new Vector3(X.Value, t.position.y, Z.Value);
 			Finish();
 		}
