@@ -43,9 +43,9 @@ namespace GalraLio.MyGym.Logic
 			Replace(new T());
 		}
 
-		bool IPersistent<T>.Deserialize(T obj)
+		bool IPersistent<T>.Deserialize(T model)
 		{
-			Replace(obj);
+			Replace(model);
 			return true;
 		}
 

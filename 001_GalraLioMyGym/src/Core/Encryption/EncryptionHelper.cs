@@ -54,7 +54,7 @@ namespace GalraLio.MyGym.Core.Encryption
 		/// Derives sizeBytes of key material with PBKDF2 at 1000 iterations; the same keyData and
 		/// saltData always yield the same bytes.
 		/// </summary>
-		public static byte[] GK(byte[] keyData, byte[] saltData, int sizeBytes)
+		public static byte[] DeriveKey(byte[] keyData, byte[] saltData, int sizeBytes)
 		{
 			var derive = new Rfc2898DeriveBytes(keyData, saltData, 1000);
 			return derive.GetBytes(sizeBytes);

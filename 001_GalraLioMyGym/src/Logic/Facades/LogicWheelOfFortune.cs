@@ -216,9 +216,9 @@ namespace GalraLio.MyGym.Logic.Facades
             data = new WheelOfFortuneSaveModel();
         }
 
-        bool IPersistent<WheelOfFortuneSaveModel>.Deserialize(WheelOfFortuneSaveModel obj)
+        bool IPersistent<WheelOfFortuneSaveModel>.Deserialize(WheelOfFortuneSaveModel model)
         {
-            data = obj;
+            data = model;
             return true;
         }
 
@@ -245,7 +245,7 @@ namespace GalraLio.MyGym.Logic.Facades
             var postProcessor = new WofSavePostProcessor();
             postProcessor.PostProcess(data, SpinsMax, SecondsToReset);
             data.Timer?.FastForward((float) timePassedSinceSave.TotalSeconds);
-            crv.OnPostLoad();
+            Presenter.OnPostLoad();
         }
 
         void IPersistent.OnLoadSkipped()

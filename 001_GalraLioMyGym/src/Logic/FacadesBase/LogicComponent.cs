@@ -52,13 +52,13 @@ namespace GalraLio.MyGym.Logic.FacadesBase
 	}
 
 	/// <summary>
-	/// A logic facade paired with its presenter, the scene's TPresenter (crv).
+	/// A logic facade paired with its presenter, the scene's TPresenter.
 	/// </summary>
 	public abstract class LogicComponent<TPresenter, TLogic> : LogicComponent
 		where TPresenter : BasePresenter<TPresenter, TLogic>
 		where TLogic : LogicComponent<TPresenter, TLogic>
 	{
-		protected TPresenter crv
+		protected TPresenter Presenter
 		{
 			get { return BasePresenter<TPresenter, TLogic>.Instance; }
 		}

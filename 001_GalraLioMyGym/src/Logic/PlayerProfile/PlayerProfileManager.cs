@@ -122,9 +122,9 @@ namespace GalraLio.MyGym.Logic.PlayerProfile
 			data.Currencies[CurrencyType.Bucks] = start.startBucks;
 		}
 
-		bool IPersistent<PlayerProfileSaveModel>.Deserialize(PlayerProfileSaveModel obj)
+		bool IPersistent<PlayerProfileSaveModel>.Deserialize(PlayerProfileSaveModel model)
 		{
-			data = obj;
+			data = model;
 			return true;
 		}
 

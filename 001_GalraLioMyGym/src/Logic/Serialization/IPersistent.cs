@@ -46,7 +46,7 @@ namespace GalraLio.MyGym.Logic.Serialization
 	/// </summary>
 	public interface IPersistent<T> : IPersistent where T : IComponentSave
 	{
-		bool Deserialize(T obj);
+		bool Deserialize(T model);
 
 		T Serialize();
 	}

@@ -99,9 +99,9 @@ namespace GalraLio.MyGym.Logic.Storables
 			data = new StorageSaveModel();
 		}
 
-		bool IPersistent<StorageSaveModel>.Deserialize(StorageSaveModel obj)
+		bool IPersistent<StorageSaveModel>.Deserialize(StorageSaveModel model)
 		{
-			data = obj;
+			data = model;
 			return true;
 		}
 

@@ -59,19 +59,19 @@ namespace GalraLio.MyGym.Presentation.Facades {
 			int itemsCount = Mathf.Min(view.items.Count, logic.Items.Count);
 
 			FsmArray fsmIcons = view.wheel.FSM.FsmVariables.GetFsmArray("PrizeIconArray");
-			FsmArray fsmIdsArray = view.wheel.FSM.FsmVariables.GetFsmArray("PrizeValueArray");
+			FsmArray fsmValues = view.wheel.FSM.FsmVariables.GetFsmArray("PrizeValueArray");
 
 			Sprite[] icons = new Sprite[itemsCount];
-			string[] faceUpValue = new string[itemsCount];
+			string[] faceUpValues = new string[itemsCount];
 			for(int idx = 0; idx < itemsCount; ++idx) {
 				var item = logic.Items[idx];
 				var options = VisualRewarder.PrepareVisualOptionsFor(item.Reward);
 				icons[idx] = options.Icon;
-				faceUpValue[idx] = item.Reward.Amount.ToString();
+				faceUpValues[idx] = item.Reward.Amount.ToString();
 			}
 
 			fsmIcons.Values = icons;
-			fsmIdsArray.Values = faceUpValue;
+			fsmValues.Values = faceUpValues;
 		}
 
 		/// <summary>
@@ -143,7 +143,7 @@ namespace GalraLio.MyGym.Presentation.Facades {
 
 			view.remainingSpins = Loc.Get("wheelRmnngSpns") + " : " + string.Format("{0}/{1}", logic.SpinsMade, logic.SpinsMax);
 			// Example: 2 spins made out of 5 gives a slider value of 0.4.
-			view.sliderValue = (float)logic.SpinsMade / (float)(logic.SpinsMax);
+			view.sliderValue = (float)logic.SpinsMade / logic.SpinsMax;
 
 			if (logic.Timer != null) {
 				view.mode = WheelOfFortuneView.Mode.Timer;
@@ -197,7 +197,7 @@ namespace GalraLio.MyGym.Presentation.Facades {
 		private void WatchAd() {
 			// Views are counted only when ShowRewardedVideo returns true. The watch result itself
 			// only triggers a view refresh.
-			if (logic.ShowRewardedVideo(_ => OnAdWatched(_))) {
+			if (logic.ShowRewardedVideo(result => OnAdWatched(result))) {
 				logic.IncViews();
 			}
 		}

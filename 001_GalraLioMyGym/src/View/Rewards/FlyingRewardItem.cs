@@ -22,16 +22,16 @@ namespace GalraLio.MyGym.View.Rewards
         [SerializeField, EditorAssigned, MinMaxSlider(0, 50)] protected Vector2 deviationRange;
 
         private RewardGoal goal;
-        private int n;
+        private int index;
         private Logic.Rewards.RewardOptions _rewardOptions;
         public void SetSprite(Sprite sprite)
         {
             icon.sprite = sprite;
         }
-        public void Init(RewardGoal goal, int n, Logic.Rewards.RewardOptions rewardOptions)
+        public void Init(RewardGoal goal, int index, Logic.Rewards.RewardOptions rewardOptions)
         {
             this.goal = goal;
-            this.n = n;
+            this.index = index;
             _rewardOptions = rewardOptions;
         }
         public void Go()
@@ -46,7 +46,7 @@ namespace GalraLio.MyGym.View.Rewards
             // LTSpline treats the first and last points as control points, so from and to are
             // repeated to make the path pass through both ends.
             LeanTween.move(gameObject, new LTSpline(new[] {from, from, middle, to, to}), time)
-                         .setDelay(delay * n)
+                         .setDelay(delay * index)
                          .setEase(moveCurve)
                          .setOnComplete(() =>
                         {
@@ -54,7 +54,7 @@ namespace GalraLio.MyGym.View.Rewards
             	Destroy(gameObject);
             	// Only item 0 finishes the goal's animation. Clearing the options makes it run at
             	// most once per item.
-            	if(n == 0)
+            	if(index == 0)
             	{
                         if(_rewardOptions==null)
                             return;

@@ -19,9 +19,9 @@ namespace GalraLio.MyGym.View.Rewards
             view = GameObject.FindObjectOfType<VisualRewarderView>();
         }
 
-        public void GiveRewardWithParticles(RewardOptions options, Action<RewardOptions> OnCompleted)
+        public void GiveRewardWithParticles(RewardOptions options, Action<RewardOptions> onCompleted)
         {
-            view.GiveRewardWithParticles(options, OnCompleted);
+            view.GiveRewardWithParticles(options, onCompleted);
         }
 
         public void ShowRewardsPopup(Vector3 position, params Logic.Rewards.Reward[] rewards)

@@ -41,21 +41,21 @@ namespace GalraLio.MyGym.View.UI
         protected void Awake()
         {
             base.Awake();
-            var a = genericView;
-            header = a.GetComponent<Text>("header");
-            description = a.GetComponent<Text>("description");
-            discount = a.GetComponent<Text>("discount");
-            txtBucks = a.GetComponent<Text>("fitbucks");
-            txtCoins = a.GetComponent<Text>("coins");
-            comboFitBucks = a.GetComponent<Text>("comboBucksCount");
-            comboCoins = a.GetComponent<Text>("comboCoins");
-            bucksObj = a.GetTransform("bucksobj").gameObject;
-            coinsObj = a.GetTransform("coinsobj").gameObject;
-            coinsAndBucksObj = a.GetTransform("coinsAndBucks").gameObject;
-            timeLeft = a.GetComponent<Text>("timeleft");
-            oldPrice = a.GetComponent<Text>("oldprice");
-            newPrice = a.GetComponent<Text>("newprice");
-            buyBtn = a.GetComponent<Button>("purchaseButton");
+            var view = genericView;
+            header = view.GetComponent<Text>("header");
+            description = view.GetComponent<Text>("description");
+            discount = view.GetComponent<Text>("discount");
+            txtBucks = view.GetComponent<Text>("fitbucks");
+            txtCoins = view.GetComponent<Text>("coins");
+            comboFitBucks = view.GetComponent<Text>("comboBucksCount");
+            comboCoins = view.GetComponent<Text>("comboCoins");
+            bucksObj = view.GetTransform("bucksobj").gameObject;
+            coinsObj = view.GetTransform("coinsobj").gameObject;
+            coinsAndBucksObj = view.GetTransform("coinsAndBucks").gameObject;
+            timeLeft = view.GetComponent<Text>("timeleft");
+            oldPrice = view.GetComponent<Text>("oldprice");
+            newPrice = view.GetComponent<Text>("newprice");
+            buyBtn = view.GetComponent<Button>("purchaseButton");
         }
 
         /// <summary>
@@ -100,12 +100,12 @@ namespace GalraLio.MyGym.View.UI
         {
             if (this.timeUpdateFunc != null)
             {
-                var d = this.timeUpdateFunc();
-                if (d > TimeSpan.Zero)
+                var remaining = this.timeUpdateFunc();
+                if (remaining > TimeSpan.Zero)
                 {
                     // The string goes through Format with no arguments, so braces in the time
                     // string must form valid format syntax or Format throws.
-                    this.timeLeft.text = string.Format(PrintHelper.GetTimeString(d), new object[] { });
+                    this.timeLeft.text = string.Format(PrintHelper.GetTimeString(remaining), new object[] { });
                 }
                 else
                 {

@@ -35,7 +35,7 @@ namespace GalraLio.MyGym.View.WheelOfFortune
 
         public bool spinning;
         private float anglePerItem;
-        private int randomTime;
+        private int spinScale;
 
         #endregion
 
@@ -60,12 +60,12 @@ namespace GalraLio.MyGym.View.WheelOfFortune
         {
            
             // Fixed at 1, giving two full turns over two seconds.
-            randomTime = 1;
+            spinScale = 1;
             itemNumber = WheelOfFortune.Spin();
             // Negative full turns plus the slot offset; e.g. 12 slots and index 3 give -720 + 90 =
             // -630 degrees.
-            float maxAngle = -720 * randomTime + itemNumber * anglePerItem;
-            StartCoroutine(SpinTheWheel(2 * randomTime, maxAngle));
+            float maxAngle = -720 * spinScale + itemNumber * anglePerItem;
+            StartCoroutine(SpinTheWheel(2 * spinScale, maxAngle));
         }
 
         #endregion

@@ -118,14 +118,14 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 				{
 					// OrderByDescending puts the latest exerciseEndTime first. Visitors that end
 					// at 10:00 and 10:30 give a single reminder at 10:30.
-					var nearestDatePerson = PersonManager.persons.Values
+					var latestVisitor = PersonManager.persons.Values
 						.Where(p => p is PersonVisitor && p.isTraining && p.exerciseEndTime > date)
 						.OrderByDescending(p => p.exerciseEndTime)
 						.FirstOrDefault();
-					if (nearestDatePerson != null)
+					if (latestVisitor != null)
 					{
 						// Fire notification
-						PresentationNotifications.Instance.SetNotification("VisitorsFinishedExercises", nearestDatePerson.exerciseEndTime, true);
+						PresentationNotifications.Instance.SetNotification("VisitorsFinishedExercises", latestVisitor.exerciseEndTime, true);
 						return;
 					}
 				}
@@ -150,14 +150,14 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 				{
 					// Like the visitor case, this picks the latest assemblyEndTime, so the
 					// reminder fires once every assembling item is done.
-					var nearestDateEquipment = EquipmentManager.Equipments.Values
+					var latestEquipment = EquipmentManager.Equipments.Values
 						.Where(e => e.estateType.itemType == EstateItemType.Equipment && e.state == EquipmentState.Assembling && e.assemblyEndTime > date)
 						.OrderByDescending(p => p.assemblyEndTime)
 						.FirstOrDefault();
-					if (nearestDateEquipment != null)
+					if (latestEquipment != null)
 					{
 						// Fire notification
-						PresentationNotifications.Instance.SetNotification("EquipmentAssemblyComplete", nearestDateEquipment.assemblyEndTime, true);
+						PresentationNotifications.Instance.SetNotification("EquipmentAssemblyComplete", latestEquipment.assemblyEndTime, true);
 						return;
 					}
 				}
@@ -178,14 +178,14 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 			{
 				// The null-conditional chain turns a missing DailyQuests or Quests into null,
 				// which leads to a cancel instead of an exception.
-				var nearestDateQuest = LogicQuests.DailyQuests?.Quests
+				var latestQuest = LogicQuests.DailyQuests?.Quests
 						?.Where(q => (q.Timer != null) && (q.Timer.SecondsToFinish > 0))
 						?.OrderByDescending(p => p.Timer.TimeEnd)
 						?.FirstOrDefault();
-				if (nearestDateQuest != null)
+				if (latestQuest != null)
 				{
 					// Fire notification
-					PresentationNotifications.Instance.SetNotification("DailyQuest", DateTime.UtcNow + TimeSpan.FromSeconds(nearestDateQuest.Timer.SecondsToFinish), true);
+					PresentationNotifications.Instance.SetNotification("DailyQuest", DateTime.UtcNow + TimeSpan.FromSeconds(latestQuest.Timer.SecondsToFinish), true);
 				}
 				else
 				{
@@ -210,14 +210,14 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 				{
 					// Items without a timer are dropped. Of the running cooldowns, the one ending
 					// last drives the single reminder.
-					var nextTimerFloat = sportResources.Select(r => ShoppingProvider.GetTimerForItem(r))
-					                                   .Where(t => (t != null) && (t.SecondsToFinish > 0))
-					                                   .OrderByDescending(t => t.TimeEnd)
-					                                   .FirstOrDefault();
-					if (nextTimerFloat != null)
+					var latestTimer = sportResources.Select(r => ShoppingProvider.GetTimerForItem(r))
+					                                .Where(t => (t != null) && (t.SecondsToFinish > 0))
+					                                .OrderByDescending(t => t.TimeEnd)
+					                                .FirstOrDefault();
+					if (latestTimer != null)
 					{
 						// Fire notification
-						PresentationNotifications.Instance.SetNotification("SportResourcesCooldownFinished", DateTime.UtcNow + TimeSpan.FromSeconds(nextTimerFloat.SecondsToFinish), true);
+						PresentationNotifications.Instance.SetNotification("SportResourcesCooldownFinished", DateTime.UtcNow + TimeSpan.FromSeconds(latestTimer.SecondsToFinish), true);
 						return;
 					}
 				}
@@ -239,14 +239,14 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 				var date = DateTime.UtcNow;
 				if (LogicSportsmen.members != null)
 				{
-					var nearestDateSportsman = LogicSportsmen.members
-					                                         .Where(s => s.isTraining && s.exerciseEndTime > date)
-					                                         .OrderByDescending(s => s.exerciseEndTime)
-					                                         .FirstOrDefault();
-					if (nearestDateSportsman != null)
+					var latestSportsman = LogicSportsmen.members
+					                                    .Where(s => s.isTraining && s.exerciseEndTime > date)
+					                                    .OrderByDescending(s => s.exerciseEndTime)
+					                                    .FirstOrDefault();
+					if (latestSportsman != null)
 					{
 						// Fire notification
-						PresentationNotifications.Instance.SetNotification("SportsmenFinishedExercises", nearestDateSportsman.exerciseEndTime, true, Loc.Get(DataTables.instance.sportsmen[nearestDateSportsman.currentOrNextSportsmanType].locNameId));
+						PresentationNotifications.Instance.SetNotification("SportsmenFinishedExercises", latestSportsman.exerciseEndTime, true, Loc.Get(DataTables.instance.sportsmen[latestSportsman.currentOrNextSportsmanType].locNameId));
 						return;
 					}
 				}
@@ -332,13 +332,13 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 					if (unlockable != null && unlockable.TimeLeft > 0)
 					{
 						// Header name for notification
-						var type = sportClub.ExpandLevel;
+						var expandLevel = sportClub.ExpandLevel;
 						// ExpandLevel above zero selects the per-room "Unlocked{name}Room" id and
 						// a header that includes the level. Otherwise the base "Unlocked{name}" id
 						// is used.
-						if (type > 0)
+						if (expandLevel > 0)
 						{
-							PresentationNotifications.Instance.SetNotification($"Unlocked{name}Room", DateTime.UtcNow + TimeSpan.FromSeconds(unlockable.TimeLeft), true, Loc.Get($"unlock{name}Room{type}Header"));
+							PresentationNotifications.Instance.SetNotification($"Unlocked{name}Room", DateTime.UtcNow + TimeSpan.FromSeconds(unlockable.TimeLeft), true, Loc.Get($"unlock{name}Room{expandLevel}Header"));
 						}
 						else
 						{
@@ -399,13 +399,13 @@ namespace GalraLio.MyGym.Logic.Notifications.Facade
 				{
 					// The latest-ending order is chosen, matching the "all orders complete"
 					// meaning of the id.
-					var nearestDate = LogicJuiceBar.Orders
+					var latestOrder = LogicJuiceBar.Orders
 						.Where(o => (o.Time != null) && (o.Time.SecondsToFinish > 0))
 						.OrderByDescending(o => o.Time.TimeEnd)
 						.FirstOrDefault();
-					if (nearestDate != null)
+					if (latestOrder != null)
 					{
-						PresentationNotifications.Instance.SetNotification("JuiceBarAllOrdersComplete", DateTime.UtcNow + TimeSpan.FromSeconds(nearestDate.Time.SecondsToFinish), true);
+						PresentationNotifications.Instance.SetNotification("JuiceBarAllOrdersComplete", DateTime.UtcNow + TimeSpan.FromSeconds(latestOrder.Time.SecondsToFinish), true);
 					}
 					else
 					{

@@ -22,7 +22,7 @@ namespace GalraLio.MyGym.Logic.Rewards.Lootboxes
         private float _timeForAutoClaim = 3.0f;
 
         private Animator _animator2D;
-        private float _autoClaim;
+        private float _autoClaimTime;
         public event PropertyChangedEventHandler PropertyChanged;
 
         [Inject]
@@ -71,7 +71,7 @@ namespace GalraLio.MyGym.Logic.Rewards.Lootboxes
 
             SkinnedMeshRenderer.enabled = false;
 
-            var texture = _textures2D.FirstOrDefault(_ => Lootbox.Type.Equals(_.Type))?.Texture as Texture2D;
+            var texture = _textures2D.FirstOrDefault(entry => Lootbox.Type.Equals(entry.Type))?.Texture as Texture2D;
             if (texture != null)
             {
                 _presenter.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
@@ -86,7 +86,7 @@ namespace GalraLio.MyGym.Logic.Rewards.Lootboxes
             if (value)
             {
                 // Example: ready at time 10 with the default 3 seconds, it opens after time 13.
-                _autoClaim = Time.time + _timeForAutoClaim;
+                _autoClaimTime = Time.time + _timeForAutoClaim;
 
                 _animator2D.Play(0);
             }
@@ -95,11 +95,11 @@ namespace GalraLio.MyGym.Logic.Rewards.Lootboxes
         private void Update()
         {
             // A zero means no auto-claim is pending.
-            if (_autoClaim > 0f && Time.time - _autoClaim > 0f)
+            if (_autoClaimTime > 0f && Time.time - _autoClaimTime > 0f)
             {
                 // Cleared before the storage check, so the auto-claim fires at most once per ready
                 // state. When storage is full, the box waits for a manual collect.
-                _autoClaim = 0f;
+                _autoClaimTime = 0f;
 
                 if (!StorageIsFull)
                 {

@@ -90,9 +90,9 @@ namespace GalraLio.MyGym.Logic.Shop.Facade
 			data = new ShoppingSaveModel();
 		}
 
-		bool IPersistent<ShoppingSaveModel>.Deserialize(ShoppingSaveModel obj)
+		bool IPersistent<ShoppingSaveModel>.Deserialize(ShoppingSaveModel model)
 		{
-			data = obj;
+			data = model;
 			return true;
 		}
 

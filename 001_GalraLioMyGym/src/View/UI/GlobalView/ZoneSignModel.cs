@@ -250,8 +250,8 @@ namespace GalraLio.MyGym.View.UI.GlobalView.Zones
 
             // These stadium zones always report DependencyLocked, so a click only ever opens the
             // coming-soon window.
-            var callback = new FeatureLockedWindowOptions { IsComingSoon = true };
-            WindowWithOptionsRequest.Dispatch(new StadiumLocked(), callback);
+            var options = new FeatureLockedWindowOptions { IsComingSoon = true };
+            WindowWithOptionsRequest.Dispatch(new StadiumLocked(), options);
         }
 
         protected override CanUseFeatureResult FeatureAvailable => new CanUseFeatureResult(CanUseFeatureResult.ResultType.DependencyLocked);
@@ -272,8 +272,8 @@ namespace GalraLio.MyGym.View.UI.GlobalView.Zones
         {
             base.OnSignClicked();
 
-            var callback = new FeatureLockedWindowOptions { IsComingSoon = true };
-            WindowWithOptionsRequest.Dispatch(new StadiumLocked(), callback);
+            var options = new FeatureLockedWindowOptions { IsComingSoon = true };
+            WindowWithOptionsRequest.Dispatch(new StadiumLocked(), options);
         }
 
         protected override CanUseFeatureResult FeatureAvailable => new CanUseFeatureResult(CanUseFeatureResult.ResultType.DependencyLocked);
@@ -480,8 +480,8 @@ namespace GalraLio.MyGym.View.UI.GlobalView.Zones
         {
             base.OnSignClicked();
 
-            var callback = new FeatureLockedWindowOptions { IsComingSoon = true };
-            WindowWithOptionsRequest.Dispatch(new BeachLocked(), callback);
+            var options = new FeatureLockedWindowOptions { IsComingSoon = true };
+            WindowWithOptionsRequest.Dispatch(new BeachLocked(), options);
         }
 
         protected override CanUseFeatureResult FeatureAvailable => new CanUseFeatureResult(CanUseFeatureResult.ResultType.DependencyLocked);
@@ -561,7 +561,7 @@ namespace GalraLio.MyGym.View.UI.GlobalView.Zones
                 {
                     // A trainer's client shows the trainer-complete icon in place of any reward
                     // icon.
-                    if (client is Info.IPersonTrainerClientInfo trainedClient)
+                    if (client is Info.IPersonTrainerClientInfo)
                     {
                         yield return Icons.GlobalView.TrainerWorkComplete;
                         continue;

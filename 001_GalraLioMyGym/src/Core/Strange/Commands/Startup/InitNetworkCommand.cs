@@ -69,7 +69,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 				var messageString = Loc.Get(string.Format("GenericNetworkStatus{0}Message", status), restartTry);
 
 				var buttonStayString = Loc.Get("idContinue");
-				var buttonReloadString = Loc.Get("idQuitGame");
+				var buttonQuitString = Loc.Get("idQuitGame");
 
 				// Statuses not listed here show no dialog and never release the command.
 				switch (status)
@@ -79,7 +79,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 						// with the retry hint left empty.
 						messageString = Loc.Get(string.Format("GenericNetworkStatus{0}Message", status), "", response.Result.maintenanceMessage);
 						ModalConfirmWindow.QueueModalConfirmMessage(headerString, messageString, Release, buttonStayString, 
-							() => QuitFromApp.Dispatch(false), buttonReloadString);
+							() => QuitFromApp.Dispatch(false), buttonQuitString);
 						break;
 					case GenericNetworkStatus.ObsoleteVersion:
 						{

@@ -59,7 +59,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 		private static async Task<string> GetAdvertisingIdAsync()
 		{
 			var requestIdTcs = new TaskCompletionSource<string>();
-			var requestCompleted = Application.RequestAdvertisingIdentifierAsync(
+			var requestStarted = Application.RequestAdvertisingIdentifierAsync(
 				delegate(string advertisingId, bool trackingEnabled, string error)
 				{
 					Debug.Log(string.Format("Request for Advertising ID completed. Advertising ID: {0}, Tracking enabled: {1}, Error: '{2}'.",
@@ -70,7 +70,7 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Startup
 
 			// The callback is awaited only when the request was started. Otherwise null sends the
 			// caller to the device-id fallback.
-			if (requestCompleted)
+			if (requestStarted)
 			{
 				return await requestIdTcs.Task;
 			}

@@ -24,12 +24,12 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Technical
 
         public override void Execute()
         {
-            var staticEquipmentIDopt = EquipmentManager.FindAvailableLockedStaticEquipment(RoomType.FitnessRoom, Data.Id);
+            var staticEquipmentId = EquipmentManager.FindAvailableLockedStaticEquipment(RoomType.FitnessRoom, Data.Id);
 
-            if (!staticEquipmentIDopt.HasValue)
+            if (!staticEquipmentId.HasValue)
                 return;
 
-            var index = EquipmentManager.FindStaticEquipmentInRoom(staticEquipmentIDopt.Value);
+            var index = EquipmentManager.FindStaticEquipmentInRoom(staticEquipmentId.Value);
             // Needs a BasePresenter in the scene; a missing one throws here.
             var provider = Object.FindObjectOfType<BasePresenter>().equipmentInteractionProvider;
             var eq = provider.GetEquipmentActor(index);

@@ -77,9 +77,9 @@ namespace GalraLio.MyGym.Core.Strange.Commands.Technical
         }
 
         [System.Diagnostics.Conditional("DEBUG")]
-        private void WriteUnpackedSaveAsJson(SaveData result)
+        private void WriteUnpackedSaveAsJson(SaveData saveData)
         {
-            File.WriteAllText($"{Application.persistentDataPath}/savefile.unpacked.json", SavePipeline.ToJson(result.Result));
+            File.WriteAllText($"{Application.persistentDataPath}/savefile.unpacked.json", SavePipeline.ToJson(saveData.Result));
         }
     }
 }

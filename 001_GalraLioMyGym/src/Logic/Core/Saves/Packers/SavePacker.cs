@@ -15,14 +15,14 @@ namespace GalraLio.MyGym.Logic.Core.Saves.Packers
 	}
 
 	/// <summary>
-	/// AES-256 over the UTF-8 text, with the key derived by EncryptionHelper.GK; the same key on
+	/// AES-256 over the UTF-8 text, with the key derived by EncryptionHelper.DeriveKey; the same key on
 	/// every device, so a save uploaded from one opens on another.
 	/// </summary>
 	public class EncryptedSavePacker : ISavePacker
 	{
 		private const int KeySize = 256;
 
-		private static readonly byte[] Key = EncryptionHelper.GK(
+		private static readonly byte[] Key = EncryptionHelper.DeriveKey(
 			Encoding.UTF8.GetBytes("save-pack-key"), Encoding.UTF8.GetBytes("save-pack-salt"), KeySize / 8);
 
 		public byte[] Pack(string data)

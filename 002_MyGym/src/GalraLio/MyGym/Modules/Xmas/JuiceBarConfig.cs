@@ -64,10 +64,10 @@ namespace GalraLio.MyGym.Modules.Xmas
 
         private void PostDeserializeCurrencies()
         {
-            PostSerializeConfigList(FloorsShop);
+            PostDeserializeConfigList(FloorsShop);
         }
 
-        private void PostSerializeConfigList(IEnumerable<IHasPriceConfig> configs)
+        private void PostDeserializeConfigList(IEnumerable<IHasPriceConfig> configs)
         {
             foreach (var config in configs)
             {
@@ -99,8 +99,8 @@ namespace GalraLio.MyGym.Modules.Xmas
         {
             public void Process(object container, PropertyInfo pi)
             {
-                var commonConfig = (JuiceBarConfig)container;
-                commonConfig.PostProcess();
+                var juiceBarConfig = (JuiceBarConfig)container;
+                juiceBarConfig.PostProcess();
             }
         }
     }

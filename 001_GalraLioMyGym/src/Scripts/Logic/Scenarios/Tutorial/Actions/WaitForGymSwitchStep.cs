@@ -5,7 +5,7 @@ namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions
 {
 	public class WaitForGymSwitchStep : WaitForSignalStep<SwitchToAnotherGym, Player>
 	{
-		protected override void OnSignal(Player k)
+		protected override void OnSignal(Player player)
 		{
 			// Any gym switch ends the wait, whichever player is passed.
 			Fsm.Event(FinishEvent);

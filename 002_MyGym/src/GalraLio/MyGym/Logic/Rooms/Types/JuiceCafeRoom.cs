@@ -5,8 +5,8 @@ namespace GalraLio.MyGym.Logic.Rooms.Types
 {
     public class JuiceCafeRoom : Room
     {
-        public JuiceCafeRoom(IRoomSetupDataInfo rsdi, RoomData data)
-            : base(rsdi, data)
+        public JuiceCafeRoom(IRoomSetupDataInfo setupData, RoomData data)
+            : base(setupData, data)
         {
         }
 

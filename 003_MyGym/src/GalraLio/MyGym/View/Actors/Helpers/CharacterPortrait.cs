@@ -1,4 +1,5 @@
 using System.Collections;
+using GalraLio.MyGym.Data.Person;
 using UnityEngine;
 
 namespace GalraLio.MyGym.View.Actors.Helpers
@@ -82,9 +83,7 @@ public class CharacterPortrait : MonoBehaviour
 
     public Bounds GetHeadBounds()
     {
-        var bounds = new Bounds();
-
-        return bounds;
+        return new Bounds();
     }
     
     private IEnumerator RandomizeAnimations()
@@ -99,9 +98,8 @@ public class CharacterPortrait : MonoBehaviour
 
             if (bc != null && bc.RuntimeCharacterSetupData != null)
             {
-                // -1 matches AnimationIdlePassive.Random. The speed is varied slightly so several
-                // portraits don't animate in sync.
-                bc.SetAnimation(CharacterBodyController.AnimCategoryIdlePassive, -1, Random.Range(0.98f, 1.05f));
+                // The speed is varied slightly so several portraits don't animate in sync.
+                bc.SetAnimation(CharacterBodyController.AnimCategoryIdlePassive, (int)AnimationIdlePassive.Random, Random.Range(0.98f, 1.05f));
             }
         }
     }

@@ -38,9 +38,9 @@ namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.Cameras
 			IRoomView roomView = Presenter.clubInteractionProvider.GetRoom(roomName);
 			// Looks for a position provider under the room's parent and falls back to the room
 			// object's own position.
-			var worldPositionProvider = roomView.RoomObject.transform.parent
+			var providerPosition = roomView.RoomObject.transform.parent
 				.GetComponentInChildren<IWorldPositionProvider>()?.GetWorldPosition();
-			Vector3 finalPosition = worldPositionProvider ?? roomView.RoomObject.transform.position;
+			Vector3 finalPosition = providerPosition ?? roomView.RoomObject.transform.position;
 			// UseTransform overrides the provider and always uses the room object's position.
 			if (UseTransform)
 			{

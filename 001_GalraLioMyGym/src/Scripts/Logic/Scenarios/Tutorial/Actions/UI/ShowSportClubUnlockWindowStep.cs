@@ -18,12 +18,12 @@ namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.UI
 		{
 			base.OnEnter();
             
-			string rooomName = RoomManager.GetRoomNameOfType(RoomType.SportClub);
+			string roomName = RoomManager.GetRoomNameOfType(RoomType.SportClub);
             
 			var presenter = GameObject.FindObjectOfType<RoomsPresenterGame>();
 			presenter.ShowGymUnlockMessage(
 				Loc.Get("unlockSportClubHeader"), 
-                Loc.Get($"unlock{rooomName}AvailableMessage"),
+                Loc.Get($"unlock{roomName}AvailableMessage"),
 				RoomType.SportClub, 
 				RoomManager.Get<SportClubRoom>().GetExpandCost());
 

@@ -15,7 +15,7 @@ namespace GalraLio.MyGym.Scripts.Logic.Scenarios.Tutorial.Actions.UI
 			// HUD stays suspended.
 			hud.Get<View.UI.HUD.Elements.ExperienceHudElement>().IsSuspended = false;
 			hud.GetAll<CurrencyHudButton>().ForEach(button => button.IsSuspended = false);
-			hud.GetAll<HudCurrencyCounter>().ForEach(button => button.IsSuspended = false);
+			hud.GetAll<HudCurrencyCounter>().ForEach(counter => counter.IsSuspended = false);
 			hud.RequestUpdateHUD();
 			
 			Finish();
