@@ -1,4 +1,4 @@
-// Issue 11: ads, analytics and the platform in the running game (real context, Player's scene).
+// Ads, analytics and the platform in the running game (real context, Player's scene).
 using System;
 using System.IO;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Issue 12: zone signs, feature openers and the sport-resource shop commands in the running game
+// Zone signs, feature openers and the sport-resource shop commands in the running game
 // (the Player's scene, the real context).
 using System;
 using System.Linq;

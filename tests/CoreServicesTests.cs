@@ -1,4 +1,4 @@
-// Issue 14: core services (job 21), logging and time (job 22), in the running game.
+// Core services, logging and time, in the running game.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 7: the juice bar add-on installs at start and its shop works (job 5).
+// The juice bar add-on installs at start and its shop works.
 using System.Collections.Generic;
 using System.Linq;
 using GalraLio.MyGym.Core.Strange.Signals;

@@ -1,4 +1,4 @@
-// Issue 6: local notifications are scheduled on pause and cleared on resume (job 4).
+// Local notifications are scheduled on pause and cleared on resume.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 9: saves written, uploaded and loaded back; debug reset and read-only mode.
+// Saves written, uploaded and loaded back; debug reset and read-only mode.
 using System;
 using System.IO;
 using System.Text;

@@ -1,4 +1,4 @@
-// Issue 10: the social requests, injected by the game's binder as their missing caller would, reach the
+// The social requests, injected by the game's binder as their missing caller would, reach the
 // game-server stand-in and read back its status and data.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Issue 4: the start. The real context and the Player's scene run the startup sequence.
+// The start. The real context and the Player's scene run the startup sequence.
 using GalraLio.MyGym.Data;
 using GalraLio.MyGym.Logic.Core;
 using GalraLio.MyGym.View.UI;

@@ -1,4 +1,4 @@
-// Issue 8: tutorials and cut scenes, in the Player's scene with the real context.
+// Tutorials and cut scenes, in the Player's scene with the real context.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 13: visual rewards, camera movement, character body and portrait, windows.
+// Visual rewards, camera movement, character body and portrait, windows.
 using System;
 using System.Collections.Generic;
 using System.Linq;

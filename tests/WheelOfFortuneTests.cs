@@ -1,4 +1,4 @@
-// Issue 5: the wheel of fortune (job 3) in the Player's scene with the real context.
+// The wheel of fortune in the Player's scene with the real context.
 using System;
 using System.IO;
 using System.Linq;
